@@ -1,0 +1,99 @@
+using System;
+using System.Windows.Forms;
+using System.Drawing;
+
+namespace AlphaControls
+{
+    class AlphaPictureBox : Control, IControlBackground
+    {
+        private Image p_Background;
+        public AlphaSizeMode SizeMode;
+        private Image im;
+
+        public Image Image
+        {
+            get { return this.im; }
+            set { this.im = value; }
+        }
+
+        public Image Background
+        {
+            get { return this.p_Background; }
+        }
+
+        protected override void OnResize(EventArgs e)
+        {
+            this.p_Background = new Bitmap(base.Width, base.Height);
+
+        }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            Graphics graphics = Graphics.FromImage(this.p_Background);
+            if (this.SizeMode == AlphaSizeMode.Normal
+            || this.SizeMode == AlphaSizeMode.Center
+            || this.SizeMode == AlphaSizeMode.Fit2Win)
+            {
+                graphics.FillRectangle(new SolidBrush(base.BackColor), 0, 0, base.Width, base.Height);
+            }
+            Rectangle rect;
+            float num, num2, num3;
+            if (this.SizeMode == AlphaSizeMode.Normal)
+            {
+                graphics.DrawImage(Image, 0, 0);
+            }
+            else if (this.SizeMode == AlphaSizeMode.Stretch)
+            {
+                graphics.DrawImage(Image, 
+                    new Rectangle(0, 0, base.Width, base.Height), 
+                    new Rectangle(0, 0, Image.Width, Image.Height), 
+                    GraphicsUnit.Pixel);
+            }
+            else if (this.SizeMode == AlphaSizeMode.Center)
+            {
+                rect = new Rectangle(
+                    (base.Width - Image.Width) / 2, 
+                    (base.Height - Image.Height) / 2, 
+                    Image.Width, Image.Height
+                    );
+                graphics.DrawImage(Image, 
+                    rect,
+                    new Rectangle(0, 0, Image.Width, Image.Height), 
+                    GraphicsUnit.Pixel);
+            }
+            else if (this.SizeMode == AlphaSizeMode.Fit2Win)
+            {
+                num = ((float) base.Height) / ((float) Image.Height);
+                num2 = ((float) base.Width) / ((float) Image.Width);
+                num3 = num2;
+                if (num < num2)
+                {
+                    num3 = num;
+                }
+                rect = new Rectangle((int)(((base.Width - (Image.Width * num3)) / 2f)), 
+                    (int)(((base.Height - (Image.Height * num3)) / 2f)), 
+                    (int)(Image.Width * num3), 
+                    (int)(Image.Height * num3)
+                    );
+                graphics.DrawImage(Image, 
+                    rect, 
+                    new Rectangle(0, 0, Image.Width, Image.Height), 
+                    GraphicsUnit.Pixel);
+            }
+            e.Graphics.DrawImage(this.p_Background, 0, 0);
+            foreach (Control control in base.Controls)
+            {
+                control.Refresh();
+            }
+        }
+
+        protected override void OnPaintBackground(PaintEventArgs e)
+        {
+        }
+
+        public AlphaPictureBox()
+        {
+            this.SizeMode = AlphaSizeMode.Fit2Win;
+        }
+    }
+}

@@ -1,0 +1,195 @@
+namespace iMulator
+{
+    using System;
+    using System.Collections.Generic;
+
+    /// <summary>
+    /// A Tag with all its Frames ...
+    /// </summary>
+    public class IDv3Tag
+    {
+        private IDv3TagHeader ck;
+        private List<IDv3Frame> cl;
+        private bool cm;
+        private string p_location;
+
+        public IDv3Tag()
+        {
+            this.p_location = "";
+            this.LoadAPICFrame = false;
+            this.header = new IDv3TagHeader();
+            this.frame = new List<IDv3Frame>();
+        }
+
+        public IDv3Tag(string path)
+            : this()
+        {
+            this.loadFromFile(path);
+        }
+
+        public IDv3Frame FindFrame(string _FrameIdentifier)
+        {
+            g guss = new g();
+            guss._FrameIdentifier = _FrameIdentifier;
+            return this.frame.Find(guss.df);
+        }
+
+        public bool FrameExists(string _FrameIdentifier)
+        {
+            h guss = new h();
+            guss._FrameIdentifier = _FrameIdentifier;
+            int index = this.frame.FindIndex(guss.dg);
+            return (index > -1);
+        }
+
+        public bool loadFromFile(string path)
+        {
+            try
+            {
+                this.p_location = path;
+                CustomBinaryReader reader = new CustomBinaryReader(new System.IO.FileStream(this.location, System.IO.FileMode.Open));
+                reader.BaseStream.Seek(0L, System.IO.SeekOrigin.Begin);
+                if (!this.header.Get(reader))
+                {
+                    return false;
+                }
+                while (reader.Position < this.header.size)
+                {
+                    IDv3FrameHeader header = new IDv3FrameHeader(reader);
+                    if ((header.FrameIdentifier[0].ToString() == "T") && (header.FrameIdentifier != "TXXX"))
+                    {
+                        this.frame.Add(new IDv3TextFrame(header, reader));
+                        continue;
+                    }
+                    if (header.FrameIdentifier == "APIC")
+                    {
+                        if (this.LoadAPICFrame)
+                        {
+                            this.frame.Add(new IDv3APICFrame(header, reader));
+                        }
+                        else
+                        {
+                            reader.Position += header.FrameSize;
+                        }
+                        continue;
+                    }
+                    IDv3Frame frame = new IDv3Frame();
+                    frame.Header = header;
+                    this.frame.Add(frame);
+                    reader.Position += header.FrameSize;
+                }
+                return true;
+            }
+            catch
+            {
+                return false;
+            }
+        }
+
+        public void MakeSafeFrames()
+        {
+            for (int i = 0; i < this.frame.Count; i++)
+            {
+                if (this.frame[i] is IDv3TextFrame)
+                {
+                    this.frame[i].StringValue = this.frame[i].StringValue.Replace("'", "~|~");
+                }
+            }
+        }
+
+        public void UndoSafeFrames()
+        {
+            for (int i = 0; i < this.frame.Count; i++)
+            {
+                if (this.frame[i] is IDv3TextFrame)
+                {
+                    this.frame[i].StringValue = this.frame[i].StringValue.Replace("~|~", "'");
+                }
+            }
+        }
+
+        public IDv3TagHeader header
+        {
+            get
+            {
+                return this.ck;
+            }
+            set
+            {
+                this.ck = value;
+            }
+        }
+
+        public List<IDv3Frame> frame
+        {
+            get
+            {
+                return this.cl;
+            }
+            set
+            {
+                this.cl = value;
+            }
+        }
+
+        public string location
+        {
+            get
+            {
+                return this.p_location;
+            }
+            set
+            {
+                this.p_location = value;
+            }
+        }
+
+        public string location_save
+        {
+            get
+            {
+                return this.p_location.Replace("'", "~|~");
+            }
+        }
+
+        public bool LoadAPICFrame
+        {
+            get
+            {
+                return this.cm;
+            }
+            set
+            {
+                this.cm = value;
+            }
+        }
+
+        private sealed class g
+        {
+            public string _FrameIdentifier;
+
+            public g()
+            {
+            }
+
+            public bool df(IDv3Frame F)
+            {
+                return F.Header.FrameIdentifier == this._FrameIdentifier;
+            }
+        }
+
+        private sealed class h
+        {
+            public string _FrameIdentifier;
+
+            public h()
+            {
+            }
+
+            public bool dg(IDv3Frame F)
+            {
+                return F.Header.FrameIdentifier == this._FrameIdentifier;
+            }
+        }
+    }
+}

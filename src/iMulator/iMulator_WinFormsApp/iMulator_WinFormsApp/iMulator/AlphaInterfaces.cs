@@ -1,0 +1,4 @@
+namespace iMulator
+{
+    public delegate void OnCharacterSelectHandler(object sender, char c);
+}
