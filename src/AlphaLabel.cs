@@ -119,6 +119,7 @@ namespace AlphaControls
 
         public AlphaLabel()
         {
+            SetStyle(ControlStyles.SupportsTransparentBackColor, true);
             this.Alpha = 0;
             Blend = AlphaBlendType.Back;
             TextAlignment = new TextAlignment();

@@ -39,7 +39,13 @@ namespace iMulator
                                         "[album] INTEGER  NULL," +
                                         "[genre] INTEGER  NULL," +
                                         "[year] Text  NULL," +
-                                        "[track] Text  NULL);";
+                                        "[track] Text  NULL," +
+                                        "[length] INTEGER  NULL," +
+                                        "[writetime] Text  NULL);" +
+
+                                        "CREATE TABLE [PLAYLIST_ITEM] " +
+                                        "([playlist_id] INTEGER  NOT NULL," +
+                                        "[song_id] INTEGER  NOT NULL);";
                                     
                 Command.ExecuteNonQuery();
                 Command.CommandText = "";
@@ -251,8 +257,7 @@ namespace iMulator
             Command.CommandText = "SELECT artist_id FROM ARTIST WHERE artist = ?";
             SetParameters(_Artist);
             SQLiteDataReader DR = Command.ExecuteReader();
-            DR.Read();
-            string val =DR["artist_id"].ToString();
+            string val = DR.Read() ? DR["artist_id"].ToString() : "";
             DR.Dispose();
 
             if (val == "")
@@ -274,8 +279,7 @@ namespace iMulator
             Command.CommandText = "SELECT album_id FROM ALBUM WHERE album = ? AND artist = ?";
             SetParameters(_Album, _Artist_ID);
             SQLiteDataReader DR = Command.ExecuteReader();
-            DR.Read();
-            string val = DR["album_id"].ToString();
+            string val = DR.Read() ? DR["album_id"].ToString() : "";
             DR.Dispose();
 
             if (val == "")
@@ -297,8 +301,7 @@ namespace iMulator
             Command.CommandText = "SELECT genre_id FROM GENRE WHERE genre = ?";
             SetParameters(_Genre);
             SQLiteDataReader DR = Command.ExecuteReader();
-            DR.Read();
-            string val = DR["genre_id"].ToString();
+            string val = DR.Read() ? DR["genre_id"].ToString() : "";
             DR.Dispose();
 
             if (val == "")
@@ -316,7 +319,7 @@ namespace iMulator
 
             return int.Parse(val);
         }
-        public int GetGenre(int _GenreID)
+        public string GetGenre(int _GenreID)
         {
             Command.CommandText = "SELECT genre FROM GENRE WHERE genre_id = " + _GenreID;
             SQLiteDataReader DR = Command.ExecuteReader();
@@ -324,26 +327,26 @@ namespace iMulator
             string val = DR["genre"].ToString();
             DR.Dispose();
 
-            return int.Parse(val);
+            return val;
         }
 
-        public int GetArtist(int _ArtistID) {
+        public string GetArtist(int _ArtistID) {
             Command.CommandText = "SELECT artist FROM ARTIST WHERE artist_id = " + _ArtistID;
             SQLiteDataReader DR = Command.ExecuteReader();
             DR.Read();
             string val = DR["artist"].ToString();
             DR.Dispose();
 
-            return int.Parse(val);
+            return val;
         }
-        public int GetAlbum(int _AlbumID) {
+        public string GetAlbum(int _AlbumID) {
             Command.CommandText = "SELECT album FROM ALBUM WHERE album_id = " + _AlbumID;
             SQLiteDataReader DR = Command.ExecuteReader();
             DR.Read();
             string val = DR["album"].ToString();
             DR.Dispose();
 
-            return int.Parse(val);
+            return val;
         }
 
         public void InsertSong(string location, string title, string artist_id, string album_id, string genre, string year, string track, string length)
@@ -453,7 +456,8 @@ namespace iMulator
             Command.CommandText = "SELECT length FROM SONG WHERE song_id = " + song_id;
             SQLiteDataReader DR = Command.ExecuteReader();
             DR.Read();
-            int val = int.Parse(DR["length"].ToString());
+            int val;
+            int.TryParse(DR["length"].ToString(), out val); // "NULL" until the song is played
             DR.Dispose();
             val /= 1000;
             return this.SecToHHMMSS(val);

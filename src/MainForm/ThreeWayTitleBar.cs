@@ -10,7 +10,7 @@ namespace iMulator
     {
         private EventHandler p_ButtonLeftClick;
         private EventHandler p_ButtonRightClick;
-        private string p_Text;
+        private string p_Text = "";
         private Point p_MousePoint;
         private string p_BackgroundImage;
         private string p_ButtonLeftImage;
@@ -144,7 +144,7 @@ namespace iMulator
 
         }
 
-        protected override void OnPaint(PaintEventArgs e) { Repaint(); }
+        protected override void OnPaint(PaintEventArgs e) { Repaint(e.Graphics); }
 
         private Bitmap LoadImage(string location)
         {
@@ -175,6 +175,12 @@ namespace iMulator
             base.OnResize(e);
         }
 
+        // The size its parent gives it is in the parent's designer units: scale it with the parent
+        protected override void ScaleControl(SizeF factor, BoundsSpecified specified)
+        {
+            base.ScaleControl(factor, specified | BoundsSpecified.Size);
+        }
+
         protected override void OnMouseUp(MouseEventArgs e)
         {
             p_MousePoint = new Point(e.X, e.Y);
@@ -193,12 +199,14 @@ namespace iMulator
 
         public void Repaint()
         {
+            Invalidate();
+        }
+
+        private void Repaint(Graphics graphics)
+        {
             if (BackgroundImage != "" && File.Exists(BackgroundImage))
             {
-                Graphics graphics = CreateGraphics();
                 Bitmap background = LoadImage(BackgroundImage);
-                Graphics parentGraphics = Parent.CreateGraphics();
-                parentGraphics.DrawImage(background, 0, 0);
                 graphics.DrawImage(background, new Rectangle(0, 0, Width, Height), new Rectangle(0, 0, background.Width, background.Height), GraphicsUnit.Pixel);
 
                 float scale = Height / 80f;
@@ -222,7 +230,7 @@ namespace iMulator
 
                 Font smallFont = new Font("Tahoma", Font.Size - 1f, FontStyle.Regular);
                 string artist = FitString(Artist, smallFont, Width - (int)(scale * 200f));
-                string title = FitString(Title, Font, Width - (int)(scale * 200f));
+                string title = FitString(Title ?? Text, Font, Width - (int)(scale * 200f));
                 string album = FitString(Album, smallFont, Width - (int)(scale * 200f));
                 SizeF artistSize = graphics.MeasureString(artist, smallFont);
                 SizeF titleSize = graphics.MeasureString(title, Font);

@@ -1,3 +1,5 @@
+using System.IO;
+
 namespace iMulator
 {
     partial class FrameBrowser
@@ -32,7 +34,7 @@ namespace iMulator
             this.panel1 = new System.Windows.Forms.Panel();
             this.FrameContainer = new iMulator.FrameContainer(this.components);
             this.SearchBar = new iMulator.VerticalSearchBar();
-            this.TitleBar = new TitleBar();
+            this.TitleBar = new ThreeWayTitleBar();
             this.panel1.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -86,7 +88,7 @@ namespace iMulator
             this.panel1.ResumeLayout(false);
             this.ResumeLayout(false);
         }
-        public MusicLibraryManager Library { get { return p_Library; } set { try { p_Library = value; this.FrameContainer.Items.ImageFolder = value.ImageFolder; this.TitleBar.BackgroundImage = value.ImageFolder + @"\TopBar_BG.jpg"; TitleBar.ButtonLeftImage = value.ImageFolder + @"\TitleBar_ButtonLeft.jpg"; TitleBar.ButtonRightImage = value.ImageFolder + @"\TitleBar_ButtonRight.jpg"; TitleBar.ButtonRightVisible = true; TitleBar.Repaint(); } catch { } } }
+        public MusicLibraryManager Library { get { return p_Library; } set { try { p_Library = value; this.FrameContainer.Items.ImageFolder = value.ImageFolder; this.TitleBar.BackgroundImage = Path.Combine(value.ImageFolder, "TopBar_BG.jpg"); TitleBar.ButtonLeftImage = Path.Combine(value.ImageFolder, "TitleBar_ButtonLeft.jpg"); TitleBar.ButtonRightImage = Path.Combine(value.ImageFolder, "TitleBar_ButtonRight.jpg"); TitleBar.ButtonRightVisible = true; TitleBar.Repaint(); } catch { } } }
         public ContainerFillerLogger Logger { get { return p_Logger; } set {  p_Logger = value; } }
         private MusicLibraryManager p_Library;
         public string ImageFolder { get { try { return Library.ImageFolder; } catch { return ""; } } set { if (this.Library != null) this.Library.ImageFolder = value; } }

@@ -7,7 +7,7 @@ namespace iMulator
     public partial class FrameBrowser : UserControl
     {
         public FrameContainer FrameContainer;
-        public TitleBar TitleBar;
+        public ThreeWayTitleBar TitleBar;
         public FrameBrowser()
         {
             InitializeComponent();
@@ -30,6 +30,8 @@ namespace iMulator
             total += this.FrameContainer.Items.CountTo(C) * this.FrameContainer.OrdenerHeight;
             if (total > this.FrameContainer.ContentHeight() - this.FrameContainer.Height)
                 total = this.FrameContainer.ContentHeight() - this.FrameContainer.Height;
+            if (total < 0)
+                total = 0;
             this.FrameContainer.ScrollPosition = total;
             FrameContainer.Refresh();
         }

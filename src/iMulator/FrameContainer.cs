@@ -82,14 +82,19 @@ namespace iMulator
 
         private void Draw()
         {
-            Graphics g = this.CreateGraphics();
+            if (!this.Visible) return; // a hidden control's window is made when it is shown
+            Draw(this.CreateGraphics());
+        }
+
+        private void Draw(Graphics g)
+        {
             int Start = (int)ScrollPosition / Items.Height - 1;
             int End = System.Convert.ToInt32(System.Convert.ToInt32(ScrollPosition + this.Height) / Items.Height) + 2;
 
             Start = (Start > Items.Count - 1) ? Items.Count - 1 : Start;
             Start = (Start < 0) ? 0 : Start;
             char Alpha;
-            if (Alphabetic)
+            if (Alphabetic && Items.Count > 0)
             {
                 Alpha = ((Frame_Song)this.Items.Get(Start)).Title.ToUpper()[0];
                 Start -= Items.CountTo(Alpha) * OrdenerHeight / Items.Height;
@@ -150,11 +155,12 @@ namespace iMulator
         }
         protected override void OnPaint(PaintEventArgs e)
         {
-            Draw();
+            Draw(e.Graphics);
             base.OnPaint(e);
         }
         protected override void OnMouseMove(MouseEventArgs e)
         {
+            if (e.Button == MouseButtons.None) { base.OnMouseMove(e); return; }
             this.ScrollPosition -= e.Y - Y;
             Draw();
             DeltaY2 = DeltaY;
@@ -194,8 +200,11 @@ namespace iMulator
                 }
                 int ItemPos = TotalValue / Items.Height;
                 ItemPos = (ItemPos >= Items.Count) ? Items.Count - 1 : ItemPos;
-                Frame f = this.Items.Get(ItemPos);
-                f.Click(f, true, true);
+                if (ItemPos >= 0)
+                {
+                    Frame f = this.Items.Get(ItemPos);
+                    f.Click(f, true, true);
+                }
                 
             }
             else

@@ -28,7 +28,7 @@ namespace iMulator
         public bool footerPresent { get { return p_footerPresent; } }
  
 
-        public bool get(CustomBinaryReader reader) 
+        public bool Get(CustomBinaryReader reader) 
         {
             if (reader.ReadString(3)=="ID3")
             {                

@@ -53,28 +53,34 @@ namespace iMulator
             SplashHider.Enabled = true;
             #endregion
 
-            string dir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+            string dir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 
-            Library            = new MusicLibraryManager(dir + "\\database\\local_music.db3");
-            FrameBrowser.ImageFolder = dir + "\\images";
+            Library            = new MusicLibraryManager(Path.Combine(dir, Path.Combine("database", "local_music.db3")));
+            FrameBrowser.ImageFolder = Path.Combine(dir, "images");
 
             #region Configuración de las librerias
-            Library.ImageFolder = dir + "\\images";
+            Library.ImageFolder = Path.Combine(dir, "images");
             FrameBrowser.Library = Library;
+            FrameBrowser_Resize(this, EventArgs.Empty);
             ToBase(null, true, true);
             #endregion
 
             #region Configuración del Player
             Player = new iMulator.PlayForm();
-            Player.TitleBar.BackgroundImage = Library.ImageFolder + "\\TopBar_BG_Player.jpg";
-            Player.TitleBar.ButtonLeftImage = Library.ImageFolder + "\\TitleBar_ButtonLeft_Player.jpg";
-            Player.TitleBar.ButtonRightImage = Library.ImageFolder + "\\TitleBar_ButtonRight_Player.jpg";
+            Player.TitleBar.BackgroundImage = Path.Combine(Library.ImageFolder, "TopBar_BG_Player.jpg");
+            Player.TitleBar.ButtonLeftImage = Path.Combine(Library.ImageFolder, "TitleBar_ButtonLeft_Player.jpg");
+            Player.TitleBar.ButtonRightImage = Path.Combine(Library.ImageFolder, "TitleBar_ButtonRight_Player.jpg");
             Player.Library = Library;
             #endregion
 
             #region Configuración de los procedimiento en los controles
             FrameBrowser.TitleBar.ButtonLeftClick  += new EventHandler(ButtonLeftClick);
             FrameBrowser.TitleBar.ButtonRightClick += new EventHandler(ButtonRightClick);
+            menuItem6.Click  += new EventHandler(menuItem6_Click);
+            menuItem7.Click  += new EventHandler(menuItem7_Click);
+            menuItem8.Click  += new EventHandler(menuItem8_Click);
+            menuItem9.Click  += new EventHandler(menuItem9_Click);
+            menuItem11.Click += new EventHandler(menuItem11_Click);
             Player.MainForm = this;
             #endregion
             
@@ -131,6 +137,7 @@ namespace iMulator
             Player.CurrentPlaying = tempIndex;
             Player.Play();
             Player.Show();
+            Player.BringToFront();
 
             f.State = FrameState.Normal;
             f.BackColor = Color.White;
@@ -150,6 +157,40 @@ namespace iMulator
             {
                 FrameBrowser.TitleBar.ButtonRightVisible = false;
             }
+        }
+
+        /*
+         * Menú del Player: no hace nada hasta que haya algo en la cola
+         */
+
+        void menuItem6_Click(object sender, EventArgs e)
+        {
+            if (Player.frameContainer1.Items.Count > 0)
+                Player.Play();
+        }
+
+        void menuItem7_Click(object sender, EventArgs e)
+        {
+            if (Player.frameContainer1.Items.Count > 0)
+                Player.Pause();
+        }
+
+        void menuItem8_Click(object sender, EventArgs e)
+        {
+            if (Player.frameContainer1.Items.Count > 0)
+                Player.AlphaButton_Next_Click(sender, e);
+        }
+
+        void menuItem9_Click(object sender, EventArgs e)
+        {
+            if (Player.frameContainer1.Items.Count > 0)
+                Player.AlphaButton_Prev_Click(sender, e);
+        }
+
+        void menuItem11_Click(object sender, EventArgs e)
+        {
+            if (Player.frameContainer1.Items.Count > 0)
+                ButtonRightClick(sender, e);
         }
 
         #endregion
@@ -295,35 +336,35 @@ namespace iMulator
             frames[0] = new Frame_Song();
             frames[0].Title = "All Songs";
             frames[0].Subtitle = "Browse all songs...";
-            frames[0].AlbumArt = LoadImage(Library.ImageFolder + "\\All_Songs.jpg");
+            frames[0].AlbumArt = LoadImage(Path.Combine(Library.ImageFolder, "All_Songs.jpg"));
             frames[0].OnChange += new EventHandler(FrameStateChange);
             frames[0].OnClick += new iMulator.FrameClickHandler(All_Songs_Click);
 
             frames[1] = new Frame_Song();
             frames[1].Title = "Albums";
             frames[1].Subtitle = "Browse all albums...";
-            frames[1].AlbumArt = LoadImage(Library.ImageFolder + "\\Album.jpg");
+            frames[1].AlbumArt = LoadImage(Path.Combine(Library.ImageFolder, "Album.jpg"));
             frames[1].OnChange += new EventHandler(FrameStateChange);
             frames[1].OnClick += new iMulator.FrameClickHandler(All_Albums_Click);
 
             frames[2] = new Frame_Song();
             frames[2].Title = "Artists";
             frames[2].Subtitle = "Browse all artists...";
-            frames[2].AlbumArt = LoadImage(Library.ImageFolder + "\\Artist.jpg");
+            frames[2].AlbumArt = LoadImage(Path.Combine(Library.ImageFolder, "Artist.jpg"));
             frames[2].OnChange += new EventHandler(FrameStateChange);
             frames[2].OnClick += new iMulator.FrameClickHandler(All_Artists_Click);
 
             frames[3] = new Frame_Song();
             frames[3].Title = "Genre";
             frames[3].Subtitle = "Browse all genre...";
-            frames[3].AlbumArt = LoadImage(Library.ImageFolder + "\\Genre.jpg");
+            frames[3].AlbumArt = LoadImage(Path.Combine(Library.ImageFolder, "Genre.jpg"));
             frames[3].OnChange += new EventHandler(FrameStateChange);
             frames[3].OnClick += new iMulator.FrameClickHandler(All_Genres_Click);
 
             frames[4] = new Frame_Song();
             frames[4].Title = "Year";
             frames[4].Subtitle = "Browse all years";
-            frames[4].AlbumArt = LoadImage(Library.ImageFolder + "\\Year.jpg");
+            frames[4].AlbumArt = LoadImage(Path.Combine(Library.ImageFolder, "Year.jpg"));
             frames[4].OnChange += new EventHandler(FrameStateChange);
             frames[4].OnClick += new iMulator.FrameClickHandler(All_Years_Click);
 
@@ -624,7 +665,7 @@ namespace iMulator
             Bitmap baseImage = new Bitmap(FrameBrowser.FrameContainer.Items.Height - 6, FrameBrowser.FrameContainer.Items.Height - 6);
             Graphics bg      = Graphics.FromImage(baseImage);
 
-            Bitmap img       = LoadImage(Library.ImageFolder + "\\All_Songs.jpg");
+            Bitmap img       = LoadImage(Path.Combine(Library.ImageFolder, "All_Songs.jpg"));
             bg.DrawImage(img, new Rectangle(0, 0, baseImage.Width, baseImage.Height), new Rectangle(0, 0, img.Height, img.Height), GraphicsUnit.Pixel);
 
             while (reader.Read())
@@ -652,7 +693,7 @@ namespace iMulator
 
             //Se cargan diferentes tipos de cosas de los fotos
             Bitmap baseImage        = new Bitmap(FrameBrowser.FrameContainer.Items.Height - 6, FrameBrowser.FrameContainer.Items.Height - 6);
-            Bitmap img              = LoadImage(Library.ImageFolder + "\\Album.jpg");
+            Bitmap img              = LoadImage(Path.Combine(Library.ImageFolder, "Album.jpg"));
             Graphics bg             = Graphics.FromImage(baseImage);
             bg.DrawImage(img, new Rectangle(0, 0, baseImage.Width, baseImage.Height), new Rectangle(0, 0, img.Height, img.Height), GraphicsUnit.Pixel);
 
@@ -686,7 +727,7 @@ namespace iMulator
             Bitmap baseImage          = new Bitmap(FrameBrowser.FrameContainer.Items.Height - 6, FrameBrowser.FrameContainer.Items.Height - 6);
             Graphics bg               = Graphics.FromImage(baseImage);
 
-            Bitmap img                = LoadImage(Library.ImageFolder + "\\Artist.jpg");
+            Bitmap img                = LoadImage(Path.Combine(Library.ImageFolder, "Artist.jpg"));
             bg.DrawImage(img, new Rectangle(0, 0, baseImage.Width, baseImage.Height), new Rectangle(0, 0, img.Height, img.Height), GraphicsUnit.Pixel);
             while (reader.Read())
             {
@@ -710,7 +751,7 @@ namespace iMulator
             List<iMulator.Frame_Song> frames     = new List<Frame_Song>();
 
             //Se cargan diferentes tipos de cosas de los titulos
-            Bitmap img                  = LoadImage(Library.ImageFolder + "\\Album.jpg");
+            Bitmap img                  = LoadImage(Path.Combine(Library.ImageFolder, "Album.jpg"));
 
             while (reader.Read())
             {
@@ -742,7 +783,7 @@ namespace iMulator
             Library.Command.CommandText = "SELECT SONG.song_id,SONG.title,ARTIST.artist,SONG.location FROM SONG JOIN ARTIST ON SONG.artist=ARTIST.artist_id WHERE SONG.album = " + AlbumID + " AND SONG.artist = " + ArtistID + " ORDER BY CAST(SONG.track AS INT) ASC";
             SQLiteDataReader reader     = Library.Command.ExecuteReader();
             List<iMulator.Frame_Song> frames     = new List<Frame_Song>();
-            Bitmap img                  = LoadImage(Library.ImageFolder + "\\All_Songs.jpg");
+            Bitmap img                  = LoadImage(Path.Combine(Library.ImageFolder, "All_Songs.jpg"));
             while (reader.Read())
             {
                 iMulator.Frame_Song fs = new Frame_Song();
@@ -765,7 +806,7 @@ namespace iMulator
             Library.Command.CommandText = "SELECT SONG.song_id,SONG.title,SONG.location,ARTIST.artist FROM SONG JOIN ARTIST ON SONG.artist=ARTIST.artist_id WHERE SONG.album = " + AlbumID + " ORDER BY CAST(SONG.track AS INT) ASC";
             SQLiteDataReader reader = Library.Command.ExecuteReader();
             List<iMulator.Frame_Song> frames = new List<Frame_Song>();
-            Bitmap img = LoadImage(Library.ImageFolder + "\\All_Songs.jpg");
+            Bitmap img = LoadImage(Path.Combine(Library.ImageFolder, "All_Songs.jpg"));
             while (reader.Read())
             {
                 iMulator.Frame_Song fs = new Frame_Song();
@@ -787,7 +828,7 @@ namespace iMulator
         {
             Library.Command.CommandText = "SELECT GENRE.genre,GENRE.genre_id,(SELECT COUNT(*) FROM SONG WHERE SONG.genre = GENRE.genre_id) as songs  FROM GENRE ORDER BY upper(GENRE.genre)";
             SQLiteDataReader reader     = Library.Command.ExecuteReader();
-            Bitmap baseImage            = LoadImage(Library.ImageFolder + "\\Genre.jpg");
+            Bitmap baseImage            = LoadImage(Path.Combine(Library.ImageFolder, "Genre.jpg"));
             List<iMulator.Frame_Song> frames     = new List<Frame_Song>();
 
             while (reader.Read())
@@ -810,7 +851,7 @@ namespace iMulator
         {
             Library.Command.CommandText = "SELECT SONG.song_id,SONG.title,SONG.location,ARTIST.artist FROM SONG INNER JOIN ARTIST ON ARTIST.artist_id = SONG.artist WHERE SONG.genre = " + GenreID + " ORDER BY upper(SONG.title)";
             SQLiteDataReader reader = Library.Command.ExecuteReader();
-            Bitmap baseImage        = LoadImage(Library.ImageFolder + "\\Genre.jpg");
+            Bitmap baseImage        = LoadImage(Path.Combine(Library.ImageFolder, "Genre.jpg"));
             List<iMulator.Frame_Song> frames = new List<Frame_Song>();
 
             while (reader.Read())
@@ -834,7 +875,7 @@ namespace iMulator
         {
             Library.Command.CommandText = "SELECT SONG.year,COUNT(*) FROM SONG WHERE CAST(SONG.year as INT) > 0 GROUP BY SONG.year ORDER BY CAST(SONG.year as INT)";
             SQLiteDataReader reader     = Library.Command.ExecuteReader();
-            Bitmap baseImage            = LoadImage(Library.ImageFolder + "\\Year.jpg");
+            Bitmap baseImage            = LoadImage(Path.Combine(Library.ImageFolder, "Year.jpg"));
             List<iMulator.Frame_Song> frames     = new List<Frame_Song>();
 
             while (reader.Read())
@@ -861,7 +902,7 @@ namespace iMulator
         {
             Library.Command.CommandText = "SELECT SONG.song_id,SONG.title,SONG.location,ARTIST.artist FROM SONG INNER JOIN ARTIST ON ARTIST.artist_id = SONG.artist WHERE SONG.year = " + Year + " ORDER BY upper(SONG.title)";
             SQLiteDataReader reader     = Library.Command.ExecuteReader();
-            Bitmap baseImage            = LoadImage(Library.ImageFolder + "\\All_Songs.jpg");
+            Bitmap baseImage            = LoadImage(Path.Combine(Library.ImageFolder, "All_Songs.jpg"));
             List<iMulator.Frame_Song> frames     = new List<Frame_Song>();
 
             while (reader.Read())

@@ -64,7 +64,9 @@ namespace iMulator
 
         private void VerticalSearchBar_Paint(object sender, PaintEventArgs e)
         {
+            this.graphics = e.Graphics;
             this.AllignSearch();
+            this.graphics = panel.CreateGraphics();
         }
 
         public void AllignSearch()
@@ -126,6 +128,7 @@ namespace iMulator
 
         private void VerticalSearchBar_MouseMove(object sender, MouseEventArgs e)
         {
+            if (e.Button == MouseButtons.None) return;
             int selection = (int)(e.Y / this.SearchLabelHeight);
             if (selection > 25) return;
             this.UpdateBackground(Color.Gray, selection);

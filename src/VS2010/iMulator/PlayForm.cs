@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Data;
+using System.IO;
 using System.Windows.Forms;
 
 namespace iMulator
@@ -56,6 +57,7 @@ namespace iMulator
 
             frameContainer1.Items.BackgroundColor = Color.Black;
             frameContainer1.Items.ShowGlyph = false;
+            frameContainer1.Items.Font = new Font("Tahoma", 7F, FontStyle.Regular);
 
             uint volume = 0;
             waveOutGetVolume(IntPtr.Zero, out volume);
@@ -63,6 +65,7 @@ namespace iMulator
             // Scale the 0 - 0xFFFF range down to 0-100
 
             TrackBar_Volume.Position = myVol / 6553 * 10;
+            PlayForm_Resize(this, EventArgs.Empty);
         }
 
         void TitleBar_ButtonLeftClick(object sender, EventArgs e)
@@ -134,7 +137,7 @@ namespace iMulator
             }
             else
             {
-                NewBitmap = new Bitmap(Library.ImageFolder + "\\NoAPIC.jpg");
+                NewBitmap = new Bitmap(Path.Combine(Library.ImageFolder, "NoAPIC.jpg"));
             }
 
             
@@ -205,21 +208,21 @@ namespace iMulator
         {
             if (Player.playState == WMPLib.WMPPlayState.wmppsPlaying)
             {
-                AlphaButton_PlayPause.Image = new Bitmap(Library.ImageFolder + "\\Player_Pause.jpg");
+                AlphaButton_PlayPause.Image = new Bitmap(Path.Combine(Library.ImageFolder, "Player_Pause.jpg"));
             }
             else
                 if (Player.playState == WMPLib.WMPPlayState.wmppsPaused)
                 {
-                    AlphaButton_PlayPause.Image = new Bitmap(Library.ImageFolder + "\\Player_Play.jpg");
+                    AlphaButton_PlayPause.Image = new Bitmap(Path.Combine(Library.ImageFolder, "Player_Play.jpg"));
                 }
                 else
                     if (Player.playState == WMPLib.WMPPlayState.wmppsStopped)
                     {
-                        AlphaButton_PlayPause.Image = new Bitmap(Library.ImageFolder + "\\Player_Pause.jpg");
+                        AlphaButton_PlayPause.Image = new Bitmap(Path.Combine(Library.ImageFolder, "Player_Pause.jpg"));
                     }
                     else
                     {
-                        AlphaButton_PlayPause.Image = new Bitmap(Library.ImageFolder + "\\Player_Pause.jpg");
+                        AlphaButton_PlayPause.Image = new Bitmap(Path.Combine(Library.ImageFolder, "Player_Pause.jpg"));
                     }
             
             AlphaButton_PlayPause.Refresh();
@@ -488,7 +491,7 @@ namespace iMulator
 
 
 
-        private void AlphaButton_Prev_Click(object sender, EventArgs e)
+        public void AlphaButton_Prev_Click(object sender, EventArgs e)
         {
             if (CurrentPlaying != 0)
             {
@@ -522,7 +525,7 @@ namespace iMulator
                     }
         }
 
-        private void AlphaButton_Next_Click(object sender, EventArgs e)
+        public void AlphaButton_Next_Click(object sender, EventArgs e)
         {
             if (CurrentPlaying != frameContainer1.Items.Count - 1)
             {
@@ -578,9 +581,9 @@ namespace iMulator
             AlphaButton_Next.Height = TrackBar_Volume.Height;
             AlphaButton_PlayPause.Height = TrackBar_Volume.Height;
             AlphaButton_Prev.Height = TrackBar_Volume.Height;
-            AlphaButton_Next.Width = (int)Math.Round(this.Width / 3f);
-            AlphaButton_PlayPause.Width = (int)Math.Round(this.Width / 3f);
-            AlphaButton_Prev.Width = (int)Math.Round(this.Width / 3f);
+            AlphaButton_Next.Width = (int)Math.Round(this.ClientSize.Width / 3f);
+            AlphaButton_PlayPause.Width = (int)Math.Round(this.ClientSize.Width / 3f);
+            AlphaButton_Prev.Width = (int)Math.Round(this.ClientSize.Width / 3f);
             AlphaButton_Next.Top = TrackBar_Volume.Location.Y - TrackBar_Volume.Height;
             AlphaButton_PlayPause.Top = TrackBar_Volume.Location.Y - TrackBar_Volume.Height;
             AlphaButton_Prev.Top = TrackBar_Volume.Location.Y - TrackBar_Volume.Height;

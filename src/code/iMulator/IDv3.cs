@@ -70,4 +70,26 @@ namespace iMulator
         }
 
     }
+
+    class IDv3APICFrame : IDv3Frame
+    {
+        public IDv3APICFrame(IDv3FrameHeader _header, CustomBinaryReader reader)
+        {
+            Header = _header;
+            long end = reader.Position + Header.FrameSize;
+
+            int encoding = reader.ReadByte();
+            reader.ReadString(Header.FrameSize, 0); // the MIME type ends in a null character
+            reader.ReadByte(); // picture type
+            if (encoding == 1 || encoding == 2) // UTF-16: the description ends in two null bytes
+            {
+                while (reader.ReadInt16() != 0) { }
+            }
+            else
+            {
+                while (reader.ReadByte() != 0) { }
+            }
+            Binary = new MemoryStream(reader.ReadBytes((int)(end - reader.Position))); // the rest of the frame is the picture
+        }
+    }
 }

@@ -13,15 +13,16 @@ namespace iMulator
         {
         }
 
-        public IDv3FrameHeader(CustomBinaryReader reader)
+        public IDv3FrameHeader(CustomBinaryReader reader, byte version)
         {
-            this.Get(reader);
+            this.Get(reader, version);
         }
 
-        public void Get(CustomBinaryReader reader)
+        public void Get(CustomBinaryReader reader, byte version)
         {
             this.FrameIdentifier = reader.ReadString(4);
-            this.FrameSize = reader.ReadSyncSafeInt32();
+            // ID3v2.3 frame sizes are plain 32-bit big-endian numbers, ID3v2.4 ones are sync-safe
+            this.FrameSize = (version == 3) ? (reader.ReadByte() << 24 | reader.ReadByte() << 16 | reader.ReadByte() << 8 | reader.ReadByte()) : reader.ReadSyncSafeInt32();
             this.Flags = new IDv3FrameHeaderFlag(reader.ReadBits(), reader.ReadBits());
         }
 

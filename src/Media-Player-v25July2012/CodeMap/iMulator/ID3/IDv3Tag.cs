@@ -44,10 +44,12 @@ namespace iMulator
 
         public bool loadFromFile(string path)
         {
+            CustomBinaryReader reader = null;
             try
             {
                 this.p_location = path;
-                CustomBinaryReader reader = new CustomBinaryReader(new System.IO.FileStream(this.location, System.IO.FileMode.Open));
+                this.frame.Clear();
+                reader = new CustomBinaryReader(new System.IO.FileStream(this.location, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read));
                 reader.BaseStream.Seek(0L, System.IO.SeekOrigin.Begin);
                 if (!this.header.Get(reader))
                 {
@@ -55,7 +57,7 @@ namespace iMulator
                 }
                 while (reader.Position < this.header.size)
                 {
-                    IDv3FrameHeader header = new IDv3FrameHeader(reader);
+                    IDv3FrameHeader header = new IDv3FrameHeader(reader, this.header.version);
                     if ((header.FrameIdentifier[0].ToString() == "T") && (header.FrameIdentifier != "TXXX"))
                     {
                         this.frame.Add(new IDv3TextFrame(header, reader));
@@ -83,6 +85,10 @@ namespace iMulator
             catch
             {
                 return false;
+            }
+            finally
+            {
+                if (reader != null) reader.Close();
             }
         }
 
