@@ -53,7 +53,7 @@ namespace iMulator
             SplashHider.Enabled = true;
             #endregion
 
-            string dir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+            string dir = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
 
             Library            = new MusicLibraryManager(Path.Combine(dir, Path.Combine("database", "local_music.db3")));
             FrameBrowser.ImageFolder = Path.Combine(dir, "images");

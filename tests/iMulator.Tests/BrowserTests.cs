@@ -1,0 +1,189 @@
+using System.Windows.Forms;
+using Xunit;
+
+namespace iMulator.Tests
+{
+    public class BrowserTests : ProgramTest
+    {
+        [Fact]
+        public void AllSongsListsEverySongAlphabetically()
+        {
+            Start();
+
+            Open("All Songs");
+
+            Assert.Equal(new[] { "Blue River", "Morning Song", "Zebra Crossing" }, Titles());
+            Assert.Equal(new[] { "Alpha Band", "Alpha Band", "Beta Crew" }, Subtitles());
+            Assert.Equal("All Songs", Browser.TitleBar.Text);
+            Assert.True(Browser.FrameContainer.Alphabetic);
+        }
+
+        [Fact]
+        public void AnAlbumListsItsSongsInTrackOrder()
+        {
+            Start();
+            Open("Albums");
+            Assert.Equal(new[] { "First Light (2001)", "Night Drive (1999)" }, Titles());
+            Assert.Equal(new[] { "Alpha Band", "Beta Crew" }, Subtitles());
+
+            Open("First Light (2001)");
+
+            Assert.Equal(new[] { "Morning Song", "Blue River" }, Titles());
+        }
+
+        [Fact]
+        public void AnArtistListsTheirAlbumsAndAnAlbumTheirSongs()
+        {
+            Start();
+            Open("Artists");
+            Assert.Equal(new[] { "Alpha Band", "Beta Crew" }, Titles());
+            Assert.Equal(new[] { "2 Songs", "1 Song" }, Subtitles());
+
+            Open("Alpha Band");
+            Assert.Equal(new[] { "First Light" }, Titles());
+            Assert.Equal(new[] { "2 Songs" }, Subtitles());
+
+            Open("First Light");
+            Assert.Equal(new[] { "Morning Song", "Blue River" }, Titles());
+        }
+
+        [Fact]
+        public void AGenreListsItsSongs()
+        {
+            Start();
+            Open("Genre");
+            Assert.Equal(new[] { "Jazz", "Rock" }, Titles());
+            Assert.Equal(new[] { "1 Song", "2 Songs" }, Subtitles());
+
+            Open("Rock");
+
+            Assert.Equal(new[] { "Blue River", "Morning Song" }, Titles());
+        }
+
+        [Fact]
+        public void AYearListsItsSongs()
+        {
+            Start();
+            Open("Year");
+            Assert.Equal(new[] { "1999", "2001" }, Titles());
+            Assert.Equal(new[] { "1 Song", "2 Songs" }, Subtitles());
+
+            Open("2001");
+
+            Assert.Equal(new[] { "Blue River", "Morning Song" }, Titles());
+        }
+
+        [Fact]
+        public void BackReturnsLevelByLevelToTheScrollPositionLeft()
+        {
+            Start();
+            Open("Artists");
+            Browser.FrameContainer.ScrollPosition = 7;
+            Open("Alpha Band");
+            Assert.Equal("Artists", Browser.TitleBar.ButtonLeftText);
+
+            ((MenuItem)Songs.Field(Main, "menuItem14")).PerformClick(); // Up One Level
+            Assert.Equal(new[] { "Alpha Band", "Beta Crew" }, Titles());
+            Assert.Equal("Artists", Browser.TitleBar.Text);
+            Assert.Equal(7, Browser.FrameContainer.ScrollPosition);
+
+            Songs.Call(Main, "ButtonLeftClick", Browser.TitleBar, System.EventArgs.Empty); // the title bar's left button
+            Assert.Equal("Media Power - Music", Browser.TitleBar.Text);
+            Assert.Equal(5, Titles().Length);
+        }
+
+        [Fact]
+        public void DraggingScrollsAndAClickWithoutADragOpensTheEntry()
+        {
+            Start();
+            FrameContainer list = Browser.FrameContainer;
+            int height = list.Items.Height;
+
+            Songs.Call(list, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 10, 100, 0));
+            Songs.Call(list, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, 10, 60, 0));
+            Songs.Call(list, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 10, 60, 0));
+            Assert.Equal(40, list.ScrollPosition);
+            Assert.Equal("Media Power - Music", Browser.TitleBar.Text);
+
+            list.ScrollPosition = 0;
+            Songs.Call(list, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, 10, 5, 0)); // the pointer passing over
+            Songs.Call(list, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 10, height + 5, 0));
+            Songs.Call(list, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 10, height + 5, 0));
+            Assert.Equal("Albums", Browser.TitleBar.Text);
+        }
+
+        [Fact]
+        public void TheSearchBarJumpsToALettersFirstEntry()
+        {
+            Start();
+            Open("All Songs");
+            FrameContainer list = Browser.FrameContainer;
+            VerticalSearchBar bar = (VerticalSearchBar)Songs.Field(Browser, "SearchBar");
+            list.Dock = DockStyle.None;
+            list.Height = list.Items.Height; // room for one entry, so the list can scroll to the last
+            bar.AllignSearch();
+            float letter = bar.Height / 26f;
+
+            Songs.Call(bar, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 5, (int)(letter * ('M' - 'A') + 1), 0));
+
+            Assert.Equal(list.Items.Height + list.OrdenerHeight, list.ScrollPosition); // under "B" and its entry
+        }
+
+        [Fact]
+        public void AnEmptyListShowsEmptyAndAClickOnItOpensNothing()
+        {
+            Start(withSongs: false);
+            Main.Show();
+            Open("All Songs");
+            FrameContainer list = Browser.FrameContainer;
+
+            list.Refresh();
+            Songs.Call(list, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 10, 10, 0));
+            Songs.Call(list, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 10, 10, 0));
+
+            Assert.Empty(Titles());
+            Assert.Equal("All Songs", Browser.TitleBar.Text);
+        }
+
+        [Fact]
+        public void FrameListFindsALettersFirstEntryAndCountsTheLettersBefore()
+        {
+            FrameList items = new FrameList(70, 200);
+            Frame_Song[] frames = new Frame_Song[4];
+            string[] titles = { "apple", "Avocado", "cherry", "Melon" };
+            for (int i = 0; i < frames.Length; i++)
+            {
+                frames[i] = new Frame_Song();
+                frames[i].Title = titles[i];
+            }
+            items.Add(frames);
+
+            Assert.Equal(0, items.Find('A'));
+            Assert.Equal(2, items.Find('C'));
+            Assert.Equal(-1, items.Find('B'));
+            Assert.Equal(0, items.CountTo('A'));
+            Assert.Equal(2, items.CountTo('M'));
+            Assert.Equal(3, items.CountTo('Z'));
+        }
+
+        [Fact]
+        public void LoggerGoesBackToThePreviousFillerAndItsScroll()
+        {
+            ContainerFillerLogger logger = new ContainerFillerLogger();
+            FrameContainer list = new FrameContainer(new System.ComponentModel.Container());
+            string filled = "";
+            logger.Add((f, refresh, log) => filled += "base;", null, "Base");
+            logger.SetLatestScroll(30);
+            logger.Add((f, refresh, log) => filled += "artists;", new Frame_Song(), "Artists");
+            Assert.Equal("Base", logger.GetUpperName());
+
+            logger.UpOneLevel(list);
+            Assert.Equal("base;", filled);
+            Assert.Equal(30, list.ScrollPosition);
+            Assert.Equal("", logger.GetUpperName());
+
+            logger.UpOneLevel(list); // at the base it stays there
+            Assert.Equal("base;base;", filled);
+        }
+    }
+}
