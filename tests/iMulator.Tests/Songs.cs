@@ -83,7 +83,7 @@ namespace iMulator.Tests
                 body.WriteTo(file);
                 byte[] frame = new byte[417]; // 128 kbit/s, 44.1 kHz: 1152 samples
                 frame[0] = 0xFF; frame[1] = 0xFB; frame[2] = 0x90;
-                for (int i = 0; i < (int)(seconds * 44100 / 1152); i++)
+                for (int i = 0; i < Math.Ceiling(seconds * 44100 / 1152); i++)
                 {
                     file.Write(frame, 0, frame.Length);
                 }
