@@ -51,19 +51,20 @@ namespace AlphaControls
         {
             Graphics g = e.Graphics;
             IControlBackground parent = this.Parent as IControlBackground;
+            Image background = (parent != null) ? parent.Background : null;
 
             if (this.BackColor != Color.Transparent)
             {
                 g.FillRectangle(new SolidBrush(this.BackColor), 0, 0, this.Width, this.Height);
             }
-            else if (parent != null && parent.Background != null)
+            else if (background != null)
             {
-                g.DrawImage(parent.Background, new Rectangle(0, 0, Width, Height), new Rectangle(Location.X, Location.Y, Width, Height), GraphicsUnit.Pixel);
+                g.DrawImage(background, new Rectangle(0, 0, Width, Height), new Rectangle(Location.X, Location.Y, Width, Height), GraphicsUnit.Pixel);
             }
 
-            if (this.Blend == AlphaBlendType.Back && this.Alpha != 0 && parent != null && parent.Background != null)
+            if (this.Blend == AlphaBlendType.Back && this.Alpha != 0 && background != null)
             {
-                g.AlphaBlend(parent.Background, this.Alpha, this.Location);
+                g.AlphaBlend(background, this.Alpha, this.Location);
             }
 
             int thumbWidth = ThumbWidth();
@@ -75,9 +76,9 @@ namespace AlphaControls
                 g.DrawImage(p_Thumb, new Rectangle(x, Height / 10, thumbWidth, Height - Height / 5), new Rectangle(0, 0, p_Thumb.Width, p_Thumb.Height), GraphicsUnit.Pixel);
             }
 
-            if (this.Blend == AlphaBlendType.All && this.Alpha != 0 && parent != null && parent.Background != null)
+            if (this.Blend == AlphaBlendType.All && this.Alpha != 0 && background != null)
             {
-                g.AlphaBlend(parent.Background, this.Alpha, this.Location);
+                g.AlphaBlend(background, this.Alpha, this.Location);
             }
             base.OnPaint(e);
         }
