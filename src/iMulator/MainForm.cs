@@ -157,6 +157,7 @@ namespace iMulator
             {
                 FrameBrowser.TitleBar.ButtonRightVisible = false;
             }
+            FrameBrowser.TitleBar.Repaint();
         }
 
         /*
