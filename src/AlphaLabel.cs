@@ -113,6 +113,7 @@ namespace AlphaControls
                     throw new PlatformNotSupportedException("AlphaBlend is not a supported GDI feature on this device", ex);
                 }
             }
+            g.Dispose();
         }
 
         public enum AlphaBlendType { All, Back}

@@ -33,7 +33,7 @@ namespace AlphaControls
                 p_ImageFolder = value;
                 using (FileStream f = new FileStream(Path.Combine(value, "TrackBar_Thumb.jpg"), FileMode.Open, FileAccess.Read, FileShare.Read))
                 {
-                    p_Thumb = new Bitmap(f);
+                    p_Thumb = new Bitmap(new MemoryStream(new BinaryReader(f).ReadBytes((int)f.Length))); // a bitmap reads its stream for as long as it lives
                 }
                 this.Invalidate();
             }

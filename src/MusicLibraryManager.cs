@@ -79,7 +79,7 @@ namespace iMulator
             for (int i = 0; i < d.Length;i++ ) {
                 fn = d[i];
                 fn = fn.Replace("'", "~|~");
-                Tag.loadFromFile(fn);
+                Tag.loadFromFile(d[i]);
                 AddIDv3Tag(Tag);
             }
         }
@@ -132,7 +132,7 @@ namespace iMulator
                     command.Parameters.Add(pTitle);
                     for (int i = 0; i < Tags.Length; i++) {
                         if (Tags[i] != null) {
-                            pTitle.Value = Tags[i].location;
+                            pTitle.Value = Tags[i].location_save;
                             command.ExecuteNonQuery();
                         }
                     }
@@ -206,7 +206,7 @@ namespace iMulator
                                 genre = GetGenreId(genre).ToString();
                             }
 
-                            pLocation.Value = Tags[i].location;
+                            pLocation.Value = Tags[i].location_save;
                             pTitle.Value = title;
                             pArtist.Value = artist;
                             pAlbum.Value = album;
@@ -531,7 +531,7 @@ namespace iMulator
 
             while(DR.Read()){
                 ID3Tags[j] = new IDv3Tag();
-                ID3Tags[j].loadFromFile(DR["location"].ToString());
+                ID3Tags[j].loadFromFile(DR["location"].ToString().Replace("~|~", "'"));
                 j++;
             }
             DR.Dispose();

@@ -52,7 +52,7 @@ namespace AlphaControls
             {
                 using (Graphics graphics = Graphics.FromImage(bitmap))
                 {
-                    graphics.DrawImage(Image, new Rectangle(0, 0, base.Width, base.Height), new Rectangle(0, 0, Image.Width, Image.Height), GraphicsUnit.Pixel);
+                    if (Image != null) graphics.DrawImage(Image, new Rectangle(0, 0, base.Width, base.Height), new Rectangle(0, 0, Image.Width, Image.Height), GraphicsUnit.Pixel);
                     try
                     {
                         IControlBackground background = Parent as IControlBackground;

@@ -38,7 +38,8 @@ namespace AlphaControls
             }
             Rectangle rect;
             float num, num2, num3;
-            if (this.SizeMode == AlphaSizeMode.Normal)
+            if (Image == null) { }
+            else if (this.SizeMode == AlphaSizeMode.Normal)
             {
                 graphics.DrawImage(Image, 0, 0);
             }

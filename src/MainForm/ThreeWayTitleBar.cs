@@ -150,7 +150,7 @@ namespace iMulator
         {
             FileStream F;
             F = new FileStream(location, FileMode.Open, FileAccess.Read, FileShare.Read);
-            Bitmap Img = new Bitmap(F);
+            Bitmap Img = new Bitmap(new MemoryStream(new BinaryReader(F).ReadBytes((int)F.Length))); // a bitmap reads its stream for as long as it lives
             F.Dispose();
             return Img;
         }
@@ -237,7 +237,7 @@ namespace iMulator
                 SizeF albumSize = graphics.MeasureString(album, smallFont);
                 graphics.DrawString(artist, smallFont, new SolidBrush(Color.Gray), new RectangleF((Width - artistSize.Width) / 2f, 0f, artistSize.Width, artistSize.Height));
                 graphics.DrawString(title, Font, new SolidBrush(Color.White), new RectangleF((Width - titleSize.Width) / 2f, (Height - titleSize.Height) / 2f, titleSize.Width, titleSize.Height));
-                graphics.DrawString(album, smallFont, new SolidBrush(Color.Gray), new RectangleF((Width - albumSize.Width) / 2f, Height - artistSize.Height, albumSize.Width, albumSize.Height));
+                graphics.DrawString(album, smallFont, new SolidBrush(Color.Gray), new RectangleF((Width - albumSize.Width) / 2f, Height - albumSize.Height, albumSize.Width, albumSize.Height));
             }
         }
 

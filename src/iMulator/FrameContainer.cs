@@ -83,7 +83,7 @@ namespace iMulator
         private void Draw()
         {
             if (!this.Visible) return; // a hidden control's window is made when it is shown
-            Draw(this.CreateGraphics());
+            using (Graphics g = this.CreateGraphics()) Draw(g);
         }
 
         private void Draw(Graphics g)
@@ -108,8 +108,8 @@ namespace iMulator
             if (ScrollPosition < 0) g.FillRectangle(new SolidBrush(this.Items.BackgroundColor), 0, 0, this.Width, -ScrollPosition);
             int ContentHeight = this.ContentHeight() - ScrollPosition;
             if (ContentHeight < this.Height) g.FillRectangle(new SolidBrush(this.Items.BackgroundColor), 0, ContentHeight, this.Width, this.Height - ContentHeight);
-            byte cAlpha = 0;            
-            if (Start > 0) cAlpha = Convert.ToByte(char.ToUpper(this.Items.Get(Start - 1).Title[0]));            
+            char cAlpha = (char)0;            
+            if (Start > 0) cAlpha = char.ToUpper(this.Items.Get(Start - 1).Title[0]);            
             for (int i = Start; i < End; i++)
             {
                 int y = i * Items.Height;
@@ -117,10 +117,10 @@ namespace iMulator
                 if (Alphabetic)
                 {
                     y += this.Items.CountTo(char.ToUpper(this.Items.Get(i).Title[0])) * OrdenerHeight;
-                    if (cAlpha < Convert.ToByte(char.ToUpper(this.Items.Get(i).Title[0])))
+                    if (cAlpha < char.ToUpper(this.Items.Get(i).Title[0]))
                     {
                         DrawOrdener(g, y, "\"" + char.ToUpper(this.Items.Get(i).Title[0]) + "\"");
-                        cAlpha = Convert.ToByte(char.ToUpper(this.Items.Get(i).Title[0]));
+                        cAlpha = char.ToUpper(this.Items.Get(i).Title[0]);
                     }
                     y += OrdenerHeight;
                 }
@@ -231,7 +231,7 @@ namespace iMulator
                 Scroll_Effect = new Timer();
                 Scroll_Effect.Interval = Milliseconds / steps;
                 Scroll_Effect_Destination = LocationY;
-                Scroll_Effect_Step = -System.Convert.ToInt32((ScrollPosition - LocationY) / steps + 1);
+                Scroll_Effect_Step = -System.Convert.ToInt32((ScrollPosition - LocationY) / steps + ((ScrollPosition < LocationY) ? -1 : 1));
                 Scroll_Effect.Tick += new EventHandler(MoveContainerToTop_Tick);
                 Scroll_Effect.Enabled = true;
             }
@@ -249,7 +249,7 @@ namespace iMulator
         private void MoveContainer_Tick(object sender, EventArgs e)
         {
             int ContentHeight = this.ContentHeight();
-            if (ScrollPosition + Scroll_Effect_Step < 0)
+            if (ScrollPosition - Scroll_Effect_Step < 0)
             {
                 Scroll_Effect.Enabled = false;
                 ScrollPosition = 0;

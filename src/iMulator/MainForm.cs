@@ -500,7 +500,7 @@ namespace iMulator
             if (AddToLogger)
             {
                 FrameBrowser.Logger.SetLatestScroll(FrameBrowser.FrameContainer.ScrollPosition);
-                FrameBrowser.Logger.Add(new iMulator.FrameClickHandler(Album_Click), fs, fs.Title);
+                FrameBrowser.Logger.Add(new iMulator.FrameClickHandler(Genre_Click), fs, fs.Title);
             }
             FrameBrowser.TitleBar.ButtonLeftVisible = true;
             FrameBrowser.TitleBar.ButtonLeftText = FitString(FrameBrowser.Logger.GetUpperName(), FrameBrowser.TitleBar.ButtonFont, (int)Math.Round((FrameBrowser.TitleBar.Width * 0.15f)));
@@ -675,7 +675,7 @@ namespace iMulator
 				fs.Title = reader["title"].ToString().Replace("~|~", "\'");
 				fs.Subtitle = reader["artist"].ToString().Replace("~|~", "\'");
                 fs.Parameter.Add("SongID", int.Parse(reader["song_id"].ToString()));
-                fs.Parameter.Add("SongURL", reader["location"].ToString());
+                fs.Parameter.Add("SongURL", reader["location"].ToString().Replace("~|~", "\'"));
                 fs.AlbumArt = baseImage;
                 fs.OnClick += new iMulator.FrameClickHandler(PlayFrame_Song);
                 fs.OnChange += new EventHandler(FrameStateChange);
@@ -791,7 +791,7 @@ namespace iMulator
 				fs.Title = reader["title"].ToString().Replace("~|~", "\'");
 				fs.Subtitle = reader["artist"].ToString().Replace("~|~", "\'");
                 fs.Parameter.Add("SongID", int.Parse(reader["song_id"].ToString()));
-                fs.Parameter.Add("SongURL", reader["location"].ToString());
+                fs.Parameter.Add("SongURL", reader["location"].ToString().Replace("~|~", "\'"));
                 fs.AlbumArt = img;
                 fs.OnChange += new EventHandler(FrameStateChange);
                 fs.OnClick += new iMulator.FrameClickHandler(PlayFrame_Song);
@@ -814,7 +814,7 @@ namespace iMulator
 				fs.Title = reader["title"].ToString().Replace("~|~", "\'");
 				fs.Subtitle = reader["artist"].ToString().Replace("~|~", "\'");
                 fs.Parameter.Add("SongID", int.Parse(reader["song_id"].ToString()));
-                fs.Parameter.Add("SongURL", reader["location"].ToString());
+                fs.Parameter.Add("SongURL", reader["location"].ToString().Replace("~|~", "\'"));
                 fs.AlbumArt = img;
                 fs.OnClick += new iMulator.FrameClickHandler(PlayFrame_Song);
                 fs.OnChange += new EventHandler(FrameStateChange);
@@ -862,7 +862,7 @@ namespace iMulator
 				fs.Subtitle = reader["artist"].ToString().Replace("~|~", "\'");
                 fs.AlbumArt = baseImage;
                 fs.Parameter.Add("SongID", int.Parse(reader["song_id"].ToString()));
-                fs.Parameter.Add("SongURL", reader["location"].ToString());
+                fs.Parameter.Add("SongURL", reader["location"].ToString().Replace("~|~", "\'"));
                 fs.OnClick += new iMulator.FrameClickHandler(PlayFrame_Song);
                 fs.OnChange += new EventHandler(FrameStateChange);
                 frames.Add(fs);
@@ -913,7 +913,7 @@ namespace iMulator
 				fs.Subtitle = reader["artist"].ToString().Replace("~|~", "\'");
                 fs.AlbumArt = baseImage;
                 fs.Parameter.Add("SongID", int.Parse(reader["song_id"].ToString()));
-                fs.Parameter.Add("SongURL", reader["location"].ToString());
+                fs.Parameter.Add("SongURL", reader["location"].ToString().Replace("~|~", "\'"));
                 fs.OnClick += new iMulator.FrameClickHandler(PlayFrame_Song);
                 fs.OnChange += new EventHandler(FrameStateChange);
                 frames.Add(fs);
@@ -935,7 +935,7 @@ namespace iMulator
         Bitmap LoadImage(string location)
         {
             FileStream fs = new FileStream(location, FileMode.Open, FileAccess.Read, FileShare.Read);
-            Bitmap bm = new Bitmap(fs);
+            Bitmap bm = new Bitmap(new MemoryStream(new BinaryReader(fs).ReadBytes((int)fs.Length))); // a bitmap reads its stream for as long as it lives
             fs.Dispose();
             return bm;
         }

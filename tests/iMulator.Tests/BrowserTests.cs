@@ -1,3 +1,4 @@
+using System.Drawing;
 using System.Windows.Forms;
 using Xunit;
 
@@ -5,17 +6,33 @@ namespace iMulator.Tests
 {
     public class BrowserTests : ProgramTest
     {
+        /// <summary>Presses the list at the first y, moves through the others and lets go at the last</summary>
+        static void Drag(FrameContainer list, params int[] ys)
+        {
+            Songs.Call(list, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 10, ys[0], 0));
+            foreach (int y in ys)
+                Songs.Call(list, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, 10, y, 0));
+            Songs.Call(list, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 10, ys[ys.Length - 1], 0));
+        }
+
         [Fact]
         public void AllSongsListsEverySongAlphabetically()
         {
             Start();
+            AddSong("y.mp3", Songs.Frames(new[] { "\u00ffes", "Gamma", "Yes", "Pop", "2005", "1" })); // in upper case its first letter is above code 255
 
             Open("All Songs");
 
-            Assert.Equal(new[] { "Blue River", "Morning Song", "Zebra Crossing" }, Titles());
-            Assert.Equal(new[] { "Alpha Band", "Alpha Band", "Beta Crew" }, Subtitles());
+            Assert.Equal(new[] { "Blue River", "Morning Song", "Zebra Crossing", "\u00ffes" }, Titles());
+            Assert.Equal(new[] { "Alpha Band", "Alpha Band", "Beta Crew", "Gamma" }, Subtitles());
             Assert.Equal("All Songs", Browser.TitleBar.Text);
             Assert.True(Browser.FrameContainer.Alphabetic);
+            FrameContainer list = Browser.FrameContainer;
+            using (Bitmap bitmap = new Bitmap(list.Width, list.Height))
+            using (Graphics g = Graphics.FromImage(bitmap))
+            {
+                Songs.Call(list, "OnPaint", new PaintEventArgs(g, list.ClientRectangle));
+            }
         }
 
         [Fact]
@@ -104,6 +121,19 @@ namespace iMulator.Tests
             Songs.Call(list, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 10, 60, 0));
             Assert.Equal(40, list.ScrollPosition);
             Assert.Equal("Media Power - Music", Browser.TitleBar.Text);
+
+            list.ScrollPosition = 0;
+            Drag(list, 100, 115); // 15 pixels past the top: it springs back
+            Pump(() => !list.Scroll_Effect.Enabled, 1000);
+            Assert.Equal(0, list.ScrollPosition);
+
+            list.Dock = DockStyle.None;
+            list.Height = height; // room for one entry, so a fling glides
+            list.ScrollPosition = 50;
+            Drag(list, 100, 120, 140); // a fling down whose first step passes the top: it stops there
+            Songs.Call(list, "MoveContainer_Tick", list, System.EventArgs.Empty);
+            Assert.Equal(0, list.ScrollPosition);
+            Assert.False(list.Scroll_Effect.Enabled);
 
             list.ScrollPosition = 0;
             Songs.Call(list, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, 10, 5, 0)); // the pointer passing over

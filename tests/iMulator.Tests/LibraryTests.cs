@@ -67,6 +67,29 @@ namespace iMulator.Tests
         }
 
         [Fact]
+        public void APathWithAnApostropheIsAddedOnceAndFoundByItsLocation()
+        {
+            string music = Songs.NewFolder();
+            string path = Path.Combine(music, "Rock'n'Roll", "Don't Stop.mp3");
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            Songs.Write(path, 3, Songs.Frames(new[] { "Don't Stop", "Beta Crew", "Night Drive", "Jazz", "1999", "1" }), null, 1);
+            MusicLibraryManager library = NewLibrary();
+
+            Scan(library, music);
+            Scan(library, music);
+            Assert.Equal(1, library.SongCount());
+            int id = library.GetSongID(path);
+            Assert.Equal(path, library.GetLocation(id));
+
+            library.AddDir(music);
+            Assert.Equal(1, library.SongCount());
+            Assert.Equal("Don't Stop", library.GetSongName(id));
+
+            library.DeleteSong(path);
+            Assert.Equal(0, library.SongCount());
+        }
+
+        [Fact]
         public void AMissingMusicFolderAddsNothing()
         {
             MusicLibraryManager library = NewLibrary();
@@ -136,6 +159,25 @@ namespace iMulator.Tests
 
                 Assert.Equal(comment, tag.FindFrame("TIT1").StringValue);
                 Assert.Equal("After", tag.FindFrame("TIT2").StringValue);
+            }
+        }
+
+        [Fact]
+        public void AUserDefinedTextFrameReadsBothStringsAndEndsAtTheFrameEnd()
+        {
+            foreach (System.Text.Encoding text in new[] { System.Text.Encoding.GetEncoding(28591), System.Text.Encoding.Unicode })
+            {
+                byte[] bom = text.GetPreamble(); // none for latin-1
+                byte[] data = Songs.Concat(new[] { (byte)(bom.Length == 0 ? 0 : 1) }, bom, text.GetBytes("mood\0"), bom, text.GetBytes("calm"));
+                CustomBinaryReader reader = new CustomBinaryReader(new MemoryStream(Songs.Concat(data, text.GetBytes("TIT2"))));
+                IDv3FrameHeader header = new IDv3FrameHeader();
+                header.FrameIdentifier = "TXXX";
+                header.FrameSize = data.Length;
+
+                IDv3Frame frame = (IDv3Frame)Activator.CreateInstance(typeof(IDv3Frame).Assembly.GetType("iMulator.IDv3TextFrame"), header, reader);
+
+                Assert.Equal("mood = calm", frame.StringValue);
+                Assert.Equal(data.Length, reader.Position);
             }
         }
 

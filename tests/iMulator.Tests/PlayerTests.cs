@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
 using System.Windows.Forms;
 using WMPLib;
 using Xunit;
@@ -53,6 +55,41 @@ namespace iMulator.Tests
             Assert.Equal("2 / 3", Control("AlphaLabel_Playing").Text);
             Assert.True(Player.Visible);
             Assert.True(Browser.TitleBar.ButtonRightVisible);
+        }
+
+        [Fact]
+        public void ASongInAFolderWithAnApostrophePlaysFromItsPath()
+        {
+            Start();
+            string path = AddSong(Path.Combine("Rock'n'Roll", "Don't Stop.mp3"), Songs.Frames(new[] { "Don't Stop", "Beta Crew", "Night Drive", "Jazz", "1999", "2" }));
+            Open("All Songs");
+
+            Open("Don't Stop");
+
+            Assert.Equal(path, Media.URL);
+            Assert.Equal("Don't Stop", Player.TitleBar.Title);
+        }
+
+        [Fact]
+        public void WithoutAnArtistTheTitleBarStillShowsTheAlbum()
+        {
+            Start();
+            AddSong("nameless.mp3", new Dictionary<string, string> { { "TIT2", "Nameless" }, { "TALB", "Lost Album" } });
+            Open("All Songs");
+            Open("Nameless");
+            ThreeWayTitleBar bar = Player.TitleBar;
+            Assert.Equal("", bar.Artist);
+
+            bool album = false;
+            using (Bitmap bitmap = new Bitmap(bar.Width, bar.Height))
+            {
+                using (Graphics g = Graphics.FromImage(bitmap))
+                    Songs.Call(bar, "OnPaint", new PaintEventArgs(g, bar.ClientRectangle));
+                for (int x = bar.Width / 3; x < bar.Width * 2 / 3; x++)
+                    for (int y = bar.Height * 3 / 4; y < bar.Height; y++)
+                        album |= bitmap.GetPixel(x, y).R > 90; // gray text on the dark bar
+            }
+            Assert.True(album);
         }
 
         [Fact]

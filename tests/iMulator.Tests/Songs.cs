@@ -103,7 +103,7 @@ namespace iMulator.Tests
             return new byte[] { (byte)((n >> 21) & 0x7F), (byte)((n >> 14) & 0x7F), (byte)((n >> 7) & 0x7F), (byte)(n & 0x7F) };
         }
 
-        static byte[] Concat(params byte[][] parts)
+        public static byte[] Concat(params byte[][] parts)
         {
             MemoryStream stream = new MemoryStream();
             foreach (byte[] p in parts) stream.Write(p, 0, p.Length);
@@ -146,6 +146,16 @@ namespace iMulator.Tests
                 library.Connection.Close();
             }
             Main = new MainForm();
+        }
+
+        /// <summary>Writes one more song under Music and adds it to the running program's library</summary>
+        protected string AddSong(string file, Dictionary<string, string> frames)
+        {
+            string path = Path.Combine(Music, file);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            Songs.Write(path, 3, frames, null, 1);
+            ((MusicLibraryManager)Songs.Field(Main, "Library")).AddIDv3Tag(new[] { new IDv3Tag(path) });
+            return path;
         }
 
         /// <summary>Clicks the entry titled title in the browser's list, as FrameContainer does</summary>

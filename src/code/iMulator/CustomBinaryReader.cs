@@ -121,13 +121,14 @@ namespace iMulator
         public string ReadWideString(int Size, int CharToAbort)
         {
             var value = "";
-            for (int x = 0; x < Size; x += 2)
+            for (int x = 0; x < Size; x++)
             {
                 if (x % 2 == 0)
                 {
                     var readChar = this.ReadByte();
                     if (readChar == CharToAbort) // we recieve our abort character, lets finish our string now
                     {
+                        Position++; // and its high byte
                         return value;
                     }
                     value += Convert.ToChar(readChar);

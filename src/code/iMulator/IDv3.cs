@@ -61,7 +61,7 @@ namespace iMulator
                 var p = (int)reader.Position;
                 StringValue = reader.ReadStringAccordingEncoding(Header.FrameSize - 1, encoding, 0); // read the first string until we reach a null character
                 p = (int)reader.Position - p;
-                StringValue += " = " + reader.ReadStringAccordingEncoding(Header.FrameSize - p, encoding); // read the second string
+                StringValue += " = " + reader.ReadStringAccordingEncoding(Header.FrameSize - 1 - p, encoding); // read the second string
             }
             else
             {

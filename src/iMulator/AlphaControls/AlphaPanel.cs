@@ -60,6 +60,7 @@ namespace AlphaControls
 
             System.Drawing.Graphics gg = this.CreateGraphics();
             gg.DrawImage(this.backdrop, 0, 0);
+            gg.Dispose();
             
         }
     }

@@ -25,7 +25,7 @@ namespace iMulator
 
         public object GetValue(int Index)
         {
-            return Items[Index];
+            return Items[Index].Value;
         }
 
         public void SetValue(int Index, object Value)
