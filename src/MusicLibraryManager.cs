@@ -78,8 +78,7 @@ namespace iMulator
 
             for (int i = 0; i < d.Length;i++ ) {
                 fn = d[i];
-                fn = fn.Replace("'", "~|~");
-                Tag.loadFromFile(d[i]);
+                Tag.loadFromFile(fn);
                 AddIDv3Tag(Tag);
             }
         }
