@@ -5,9 +5,9 @@ namespace iMulator
 
     public class FrameBuffer
     {
-        private int cn;
-        private Bitmap[] co;
-        private int[] cp;
+        private int p_BufferSize;
+        private Bitmap[] p_FrameBuf;
+        private int[] p_BufferLinker;
 
         public FrameBuffer()
         {
@@ -72,11 +72,11 @@ namespace iMulator
         {
             get
             {
-                return this.cn;
+                return this.p_BufferSize;
             }
             set
             {
-                this.cn = value;
+                this.p_BufferSize = value;
             }
         }
 
@@ -84,11 +84,11 @@ namespace iMulator
         {
             get
             {
-                return this.co;
+                return this.p_FrameBuf;
             }
             set
             {
-                this.co = value;
+                this.p_FrameBuf = value;
             }
         }
 
@@ -96,11 +96,11 @@ namespace iMulator
         {
             get
             {
-                return this.cp;
+                return this.p_BufferLinker;
             }
             set
             {
-                this.cp = value;
+                this.p_BufferLinker = value;
             }
         }
     }

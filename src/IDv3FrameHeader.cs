@@ -6,8 +6,8 @@ namespace iMulator
     {
         public int FrameSize;
 
-        private string cq;
-        private IDv3FrameHeaderFlag cr;
+        private string p_FrameIdentifier;
+        private IDv3FrameHeaderFlag p_Flags;
 
         public IDv3FrameHeader()
         {
@@ -30,11 +30,11 @@ namespace iMulator
         {
             get
             {
-                return this.cq;
+                return this.p_FrameIdentifier;
             }
             set
             {
-                this.cq = value;
+                this.p_FrameIdentifier = value;
             }
         }
 
@@ -42,11 +42,11 @@ namespace iMulator
         {
             get
             {
-                return this.cr;
+                return this.p_Flags;
             }
             set
             {
-                this.cr = value;
+                this.p_Flags = value;
             }
         }
     }

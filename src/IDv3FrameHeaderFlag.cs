@@ -2,14 +2,14 @@ namespace iMulator
 {
     public class IDv3FrameHeaderFlag
     {
-        private bool cs;
-        private bool ct;
-        private bool cu;
-        private bool cv;
-        private bool cw;
-        private bool cx;
-        private bool cy;
-        private bool cz;
+        private bool p_TagAlterPreservation;
+        private bool p_FileAlterPreservation;
+        private bool p_ReadOnly;
+        private bool p_GroupingIdentity;
+        private bool p_Compression;
+        private bool p_Encryption;
+        private bool p_Unsynchronisation;
+        private bool p_DataLengthIndicator;
 
         public IDv3FrameHeaderFlag(bool[] Byte1, bool[] Byte2)
         {
@@ -27,11 +27,11 @@ namespace iMulator
         {
             get
             {
-                return this.cs;
+                return this.p_TagAlterPreservation;
             }
             set
             {
-                this.cs = value;
+                this.p_TagAlterPreservation = value;
             }
         }
 
@@ -39,11 +39,11 @@ namespace iMulator
         {
             get
             {
-                return this.ct;
+                return this.p_FileAlterPreservation;
             }
             set
             {
-                this.ct = value;
+                this.p_FileAlterPreservation = value;
             }
         }
 
@@ -51,11 +51,11 @@ namespace iMulator
         {
             get
             {
-                return this.cu;
+                return this.p_ReadOnly;
             }
             set
             {
-                this.cu = value;
+                this.p_ReadOnly = value;
             }
         }
 
@@ -63,11 +63,11 @@ namespace iMulator
         {
             get
             {
-                return this.cv;
+                return this.p_GroupingIdentity;
             }
             set
             {
-                this.cv = value;
+                this.p_GroupingIdentity = value;
             }
         }
 
@@ -75,11 +75,11 @@ namespace iMulator
         {
             get
             {
-                return this.cw;
+                return this.p_Compression;
             }
             set
             {
-                this.cw = value;
+                this.p_Compression = value;
             }
         }
 
@@ -87,11 +87,11 @@ namespace iMulator
         {
             get
             {
-                return this.cx;
+                return this.p_Encryption;
             }
             set
             {
-                this.cx = value;
+                this.p_Encryption = value;
             }
         }
 
@@ -99,11 +99,11 @@ namespace iMulator
         {
             get
             {
-                return this.cy;
+                return this.p_Unsynchronisation;
             }
             set
             {
-                this.cy = value;
+                this.p_Unsynchronisation = value;
             }
         }
 
@@ -111,11 +111,11 @@ namespace iMulator
         {
             get
             {
-                return this.cz;
+                return this.p_DataLengthIndicator;
             }
             set
             {
-                this.cz = value;
+                this.p_DataLengthIndicator = value;
             }
         }
     }

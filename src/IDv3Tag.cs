@@ -8,9 +8,9 @@ namespace iMulator
     /// </summary>
     public class IDv3Tag
     {
-        private IDv3TagHeader ck;
-        private List<IDv3Frame> cl;
-        private bool cm;
+        private IDv3TagHeader p_header;
+        private List<IDv3Frame> p_frame;
+        private bool p_LoadAPICFrame;
         private string p_location;
 
         public IDv3Tag()
@@ -29,16 +29,16 @@ namespace iMulator
 
         public IDv3Frame FindFrame(string _FrameIdentifier)
         {
-            g guss = new g();
-            guss._FrameIdentifier = _FrameIdentifier;
-            return this.frame.Find(guss.df);
+            FindFrameMatch match = new FindFrameMatch();
+            match._FrameIdentifier = _FrameIdentifier;
+            return this.frame.Find(match.Matches);
         }
 
         public bool FrameExists(string _FrameIdentifier)
         {
-            h guss = new h();
-            guss._FrameIdentifier = _FrameIdentifier;
-            int index = this.frame.FindIndex(guss.dg);
+            FrameExistsMatch match = new FrameExistsMatch();
+            match._FrameIdentifier = _FrameIdentifier;
+            int index = this.frame.FindIndex(match.Matches);
             return (index > -1);
         }
 
@@ -118,11 +118,11 @@ namespace iMulator
         {
             get
             {
-                return this.ck;
+                return this.p_header;
             }
             set
             {
-                this.ck = value;
+                this.p_header = value;
             }
         }
 
@@ -130,11 +130,11 @@ namespace iMulator
         {
             get
             {
-                return this.cl;
+                return this.p_frame;
             }
             set
             {
-                this.cl = value;
+                this.p_frame = value;
             }
         }
 
@@ -162,37 +162,37 @@ namespace iMulator
         {
             get
             {
-                return this.cm;
+                return this.p_LoadAPICFrame;
             }
             set
             {
-                this.cm = value;
+                this.p_LoadAPICFrame = value;
             }
         }
 
-        private sealed class g
+        private sealed class FindFrameMatch
         {
             public string _FrameIdentifier;
 
-            public g()
+            public FindFrameMatch()
             {
             }
 
-            public bool df(IDv3Frame F)
+            public bool Matches(IDv3Frame F)
             {
                 return F.Header.FrameIdentifier == this._FrameIdentifier;
             }
         }
 
-        private sealed class h
+        private sealed class FrameExistsMatch
         {
             public string _FrameIdentifier;
 
-            public h()
+            public FrameExistsMatch()
             {
             }
 
-            public bool dg(IDv3Frame F)
+            public bool Matches(IDv3Frame F)
             {
                 return F.Header.FrameIdentifier == this._FrameIdentifier;
             }

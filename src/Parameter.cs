@@ -38,41 +38,41 @@ namespace iMulator
 
         public void SetValue(string Identifier, object Value)
         {
-            j guss = new j();
-            guss.Identifier = Identifier;
-            this.SetValue(this.Items.FindIndex(guss.dh), Value);
+            SetValueMatch match = new SetValueMatch();
+            match.Identifier = Identifier;
+            this.SetValue(this.Items.FindIndex(match.Matches), Value);
         }
 
         public object GetValue(string identifier)
         {
-            k guss = new k();
-            guss.identifier = identifier;
-            return this.Items.Find(guss.di).Value;
+            GetValueMatch match = new GetValueMatch();
+            match.identifier = identifier;
+            return this.Items.Find(match.Matches).Value;
         }
 
-        private sealed class j
+        private sealed class SetValueMatch
         {
             public string Identifier;
 
-            public j()
+            public SetValueMatch()
             {
             }
 
-            public bool dh(Parameter Param)
+            public bool Matches(Parameter Param)
             {
                 return (Param.Identifier == this.Identifier);
             }
         }
 
-        private sealed class k
+        private sealed class GetValueMatch
         {
             public string identifier;
 
-            public k()
+            public GetValueMatch()
             {
             }
 
-            public bool di(Parameter Param)
+            public bool Matches(Parameter Param)
             {
                 return (Param.Identifier == this.identifier);
             }
@@ -81,8 +81,8 @@ namespace iMulator
 
     public class Parameter
     {
-        private string da;
-        private object db;
+        private string p_Identifier;
+        private object p_Value;
 
         public Parameter()
         {
@@ -98,11 +98,11 @@ namespace iMulator
         {
             get
             {
-                return this.da;
+                return this.p_Identifier;
             }
             set
             {
-                this.da = value;
+                this.p_Identifier = value;
             }
         }
 
@@ -110,11 +110,11 @@ namespace iMulator
         {
             get
             {
-                return this.db;
+                return this.p_Value;
             }
             set
             {
-                this.db = value;
+                this.p_Value = value;
             }
         }
     }
