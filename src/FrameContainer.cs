@@ -88,8 +88,8 @@ namespace iMulator
 
         private void Draw(Graphics g)
         {
-            int Start = (int)ScrollPosition / Items.Height - 1;
-            int End = System.Convert.ToInt32(System.Convert.ToInt32(ScrollPosition + this.Height) / Items.Height) + 2;
+            int Start = ScrollPosition / Items.Height - 1;
+            int End = (ScrollPosition + this.Height) / Items.Height + 2;
 
             Start = (Start > Items.Count - 1) ? Items.Count - 1 : Start;
             Start = (Start < 0) ? 0 : Start;
@@ -134,20 +134,20 @@ namespace iMulator
             {
                 Ordener = new Bitmap(this.Width, OrdenerHeight);
                 Graphics g = Graphics.FromImage(this.Ordener);
-                Color c1 = Color.FromArgb(156, 169, 175);
-                Color c2 = Color.FromArgb(185, 194, 199);
-                Color e = Color.FromArgb(c2.ToArgb() - c1.ToArgb());
-                byte c3 = 0;
-                byte Alpha = 0;
-                byte c5 = 0;
-                float c6 = 0.0F;
+                Color darkColor = Color.FromArgb(156, 169, 175);
+                Color lightColor = Color.FromArgb(185, 194, 199);
+                Color difference = Color.FromArgb(lightColor.ToArgb() - darkColor.ToArgb());
+                byte red = 0;
+                byte green = 0;
+                byte blue = 0;
+                float fraction = 0.0F;
                 for (int i = 0; i < OrdenerHeight; i++)
                 {
-                    c6 = (float)i / (float)OrdenerHeight;
-                    c3 = (byte)(c2.R + ((float)e.R * c6));
-                    Alpha = (byte)(c2.G + ((float)e.G * c6));
-                    c5 = (byte)(c2.B + ((float)e.B * c6));
-                    g.DrawLine(new Pen(Color.FromArgb(c3, Alpha, c5), 1), 0, i, this.Width, i);
+                    fraction = (float)i / OrdenerHeight;
+                    red = (byte)(lightColor.R + difference.R * fraction);
+                    green = (byte)(lightColor.G + difference.G * fraction);
+                    blue = (byte)(lightColor.B + difference.B * fraction);
+                    g.DrawLine(new Pen(Color.FromArgb(red, green, blue), 1), 0, i, this.Width, i);
                 }
             }
             _graphics.DrawImage(Ordener, 0, _position);
@@ -231,7 +231,7 @@ namespace iMulator
                 Scroll_Effect = new Timer();
                 Scroll_Effect.Interval = Milliseconds / steps;
                 Scroll_Effect_Destination = LocationY;
-                Scroll_Effect_Step = -System.Convert.ToInt32((ScrollPosition - LocationY) / steps + ((ScrollPosition < LocationY) ? -1 : 1));
+                Scroll_Effect_Step = -((ScrollPosition - LocationY) / steps + ((ScrollPosition < LocationY) ? -1 : 1));
                 Scroll_Effect.Tick += new EventHandler(MoveContainerToTop_Tick);
                 Scroll_Effect.Enabled = true;
             }

@@ -185,7 +185,7 @@ namespace iMulator
         public int CountTo(char C)
         {
             int count = 0;
-            for (int i = 33; i < (int)C && i < LocationBuffer.Length; i++)
+            for (int i = 33; i < C && i < LocationBuffer.Length; i++)
             {
                 if (LocationBuffer[i] != -1)
                 {

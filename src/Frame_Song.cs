@@ -25,8 +25,8 @@ namespace iMulator
                 graphics.DrawImage(AlbumArt, new Rectangle(Padding, Padding, Height - 2 * Padding, Height - 2 * Padding), new Rectangle(0, 0, AlbumArt.Width, AlbumArt.Height), GraphicsUnit.Pixel);
                 x = Height;
             }
-            graphics.DrawString(Title, font, new SolidBrush(Color.Black), (float)x, 5);
-            graphics.DrawString(Subtitle, new Font(font.Name, font.Size - 1, FontStyle.Regular), new SolidBrush(Color.Gray), (float)x, (float)(Height / 2));
+            graphics.DrawString(Title, font, new SolidBrush(Color.Black), x, 5);
+            graphics.DrawString(Subtitle, new Font(font.Name, font.Size - 1, FontStyle.Regular), new SolidBrush(Color.Gray), x, Height / 2);
             return bitmap;
         }
 

@@ -35,8 +35,7 @@ namespace iMulator
                 this.p_version = reader.ReadByte();
                 reader.ReadByte();
 
-                bool[] headerFlags = new bool[8];
-                headerFlags = reader.ReadBits();
+                bool[] headerFlags = reader.ReadBits();
                 p_unsynchronisation = headerFlags[7];
                 p_extendedHeader = headerFlags[6];
                 p_experimentalIndicator = headerFlags[5];

@@ -541,7 +541,7 @@ namespace iMulator
 
         private void TrackBar_Volume_PositionChanged(object sender, EventArgs e)
         {
-            int volume = (int)Math.Round((float)6553f * ((float)TrackBar_Volume.Position / (float)10f));
+            int volume = (int)Math.Round(6553f * (TrackBar_Volume.Position / 10f));
             // Uint32 is bigger than Int32, so we can allow cast overflow
             uint volToSet = (uint)(volume & 0xFFFF | volume << 16);
             waveOutSetVolume(IntPtr.Zero, volToSet);
@@ -554,7 +554,7 @@ namespace iMulator
 
         private void TrackBar_Position_PositionChanged(object sender, EventArgs e)
         {
-            Player.controls.currentPosition =(float) TrackBar_Position.Position / (float)TrackBar_Position.Maximum * Player.currentMedia.duration;
+            Player.controls.currentPosition = (float)TrackBar_Position.Position / TrackBar_Position.Maximum * Player.currentMedia.duration;
         }
 
         Timer StateCheck;

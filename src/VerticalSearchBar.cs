@@ -78,7 +78,7 @@ namespace iMulator
             SizeF s;
             for (i = 20; i > 0; i--)
             {
-                f = new Font("Tahoma", (float)i, FontStyle.Regular);
+                f = new Font("Tahoma", i, FontStyle.Regular);
                 s = g.MeasureString("A", f);
                 if (s.Height <= (int)this.SearchLabelHeight)
                 {
@@ -98,9 +98,9 @@ namespace iMulator
         {
             Brush b = new SolidBrush(color);
             int x = 1;
-            int y = (int)Math.Round((double)(SearchLabelHeight * (float)character)) + 1;
+            int y = (int)Math.Round(SearchLabelHeight * character) + 1;
             int width = this.Width;
-            int height = (int)Math.Round((double)SearchLabelHeight);
+            int height = (int)Math.Round(SearchLabelHeight);
             this.graphics.FillRectangle(b, x, y, width, height);
             DrawCharacter(character, FontHeight);
         }
@@ -109,10 +109,10 @@ namespace iMulator
         {
             SolidBrush s = new SolidBrush(Color.Black);
             Font f;
-            f = new Font("Tahoma", (float)FHeight, FontStyle.Regular);
+            f = new Font("Tahoma", FHeight, FontStyle.Regular);
             SizeF widthSize = this.graphics.MeasureString(Convert.ToChar(65 + i).ToString(), f);
             float middle = widthSize.Width / 2;
-            this.graphics.DrawString(Convert.ToChar(65 + i).ToString(), f, s, (this.Width / 2) - middle, this.SearchLabelHeight * (float)i);
+            this.graphics.DrawString(Convert.ToChar(65 + i).ToString(), f, s, (this.Width / 2) - middle, this.SearchLabelHeight * i);
         }
 
         private void VerticalSearchBar_MouseDown(object sender, MouseEventArgs e)

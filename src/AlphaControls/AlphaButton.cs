@@ -38,18 +38,18 @@ namespace AlphaControls
             {
                 using (Graphics g = Graphics.FromImage(bitmap))
                 {
-                    Rectangle rect = new Rectangle(0, 0, base.ClientSize.Width, base.ClientSize.Height / 2);
-                    Rectangle layoutRectangle = new Rectangle(0, rect.Height, base.ClientSize.Width, base.ClientSize.Height / 2);
+                    Rectangle upperRectangle = new Rectangle(0, 0, base.ClientSize.Width, base.ClientSize.Height / 2);
+                    Rectangle lowerRectangle = new Rectangle(0, upperRectangle.Height, base.ClientSize.Width, base.ClientSize.Height / 2);
                     if (this.pushed)
                     {
-                        g.GradientFill(rect, Color.FromArgb(0x00, 0x00, 0x0b), Color.FromArgb(0x20, 0x20, 0x20), GraphicsExtension.GradientFillDirection.Vertical);
-                        g.GradientFill(layoutRectangle, Color.FromArgb(0xb0, 0xb0, 0xb0), Color.FromArgb(0x20, 0x20, 0x20), GraphicsExtension.GradientFillDirection.Vertical);
+                        g.GradientFill(upperRectangle, Color.FromArgb(0x00, 0x00, 0x0b), Color.FromArgb(0x20, 0x20, 0x20), GraphicsExtension.GradientFillDirection.Vertical);
+                        g.GradientFill(lowerRectangle, Color.FromArgb(0xb0, 0xb0, 0xb0), Color.FromArgb(0x20, 0x20, 0x20), GraphicsExtension.GradientFillDirection.Vertical);
 
                     }
                     else
                     {
-                        g.GradientFill(layoutRectangle, Color.FromArgb(0x00, 0x00, 0x0b), Color.FromArgb(0x20, 0x20, 0x20), GraphicsExtension.GradientFillDirection.Vertical);
-                        g.GradientFill(rect, Color.FromArgb(0xb0, 0xb0, 0xb0), Color.FromArgb(0x20, 0x20, 0x20), GraphicsExtension.GradientFillDirection.Vertical);
+                        g.GradientFill(lowerRectangle, Color.FromArgb(0x00, 0x00, 0x0b), Color.FromArgb(0x20, 0x20, 0x20), GraphicsExtension.GradientFillDirection.Vertical);
+                        g.GradientFill(upperRectangle, Color.FromArgb(0xb0, 0xb0, 0xb0), Color.FromArgb(0x20, 0x20, 0x20), GraphicsExtension.GradientFillDirection.Vertical);
                     }
                     using (Pen pen = new Pen(Color.White))
                     {
@@ -57,10 +57,10 @@ namespace AlphaControls
                     }
                     if (!string.IsNullOrEmpty(this.Text))
                     {
-                        SizeF ef = g.MeasureString(this.Text, this.Font);
-                        using (SolidBrush brush2 = new SolidBrush(Color.White))
+                        SizeF textSize = g.MeasureString(this.Text, this.Font);
+                        using (SolidBrush brush = new SolidBrush(Color.White))
                         {
-                            g.DrawString(this.Text, this.Font, brush2, (((float)base.ClientSize.Width) - ef.Width) / 2f, (((float)base.ClientSize.Height) - ef.Height) / 2f);
+                            g.DrawString(this.Text, this.Font, brush, (base.ClientSize.Width - textSize.Width) / 2f, (base.ClientSize.Height - textSize.Height) / 2f);
                         }
                     }
                     try

@@ -8,12 +8,12 @@ namespace AlphaControls
     {
         private Image p_Background;
         public AlphaSizeMode SizeMode;
-        private Image im;
+        private Image p_Image;
 
         public Image Image
         {
-            get { return this.im; }
-            set { this.im = value; }
+            get { return this.p_Image; }
+            set { this.p_Image = value; }
         }
 
         public Image Background
@@ -37,7 +37,7 @@ namespace AlphaControls
                 graphics.FillRectangle(new SolidBrush(base.BackColor), 0, 0, base.Width, base.Height);
             }
             Rectangle rect;
-            float num, num2, num3;
+            float heightScale, widthScale, scale;
             if (Image == null) { }
             else if (this.SizeMode == AlphaSizeMode.Normal)
             {
@@ -64,17 +64,17 @@ namespace AlphaControls
             }
             else if (this.SizeMode == AlphaSizeMode.Fit2Win)
             {
-                num = ((float) base.Height) / ((float) Image.Height);
-                num2 = ((float) base.Width) / ((float) Image.Width);
-                num3 = num2;
-                if (num < num2)
+                heightScale = (float)base.Height / Image.Height;
+                widthScale = (float)base.Width / Image.Width;
+                scale = widthScale;
+                if (heightScale < widthScale)
                 {
-                    num3 = num;
+                    scale = heightScale;
                 }
-                rect = new Rectangle((int)(((base.Width - (Image.Width * num3)) / 2f)), 
-                    (int)(((base.Height - (Image.Height * num3)) / 2f)), 
-                    (int)(Image.Width * num3), 
-                    (int)(Image.Height * num3)
+                rect = new Rectangle((int)((base.Width - Image.Width * scale) / 2f), 
+                    (int)((base.Height - Image.Height * scale) / 2f), 
+                    (int)(Image.Width * scale), 
+                    (int)(Image.Height * scale)
                     );
                 graphics.DrawImage(Image, 
                     rect, 
