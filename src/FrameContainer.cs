@@ -27,7 +27,7 @@ namespace iMulator
         private FrameList p_Items;
         public FrameList Items { get { return p_Items; } set { p_Items = value; if (OnFrameChange != null) OnFrameChange(this, EventArgs.Empty); } }
         private int p_OrdernerHeight;
-        public int OrdenerHeight { get { return p_OrdernerHeight; } set { p_OrdernerHeight = value; if (Ordener != null) { Ordener.Dispose(); Ordener = null; } Bitmap bmp = new Bitmap(1, 1); Graphics g = Graphics.FromImage(bmp); Font s = new Font("Tahoma", 20, FontStyle.Bold); SizeF sz = g.MeasureString("WAJOOOH!!", s); while (sz.Height > OrdenerHeight) { s = new Font("Tahoma", s.Size - 0.5F, FontStyle.Bold); sz = g.MeasureString("WAJOOOH!!", s); } OrdenerFont = s; } }
+        public int OrdenerHeight { get { return p_OrdernerHeight; } set { p_OrdernerHeight = value; if (Ordener != null) { Ordener.Dispose(); Ordener = null; } Bitmap bmp = new Bitmap(1, 1); Graphics g = Graphics.FromImage(bmp); Font s = new Font("Tahoma", 20, FontStyle.Bold); SizeF sz = g.MeasureString("WAJOOOH!!", s); while (sz.Height > OrdenerHeight) { using (Font old = s) s = new Font("Tahoma", old.Size - 0.5F, FontStyle.Bold); sz = g.MeasureString("WAJOOOH!!", s); } g.Dispose(); bmp.Dispose(); if (OrdenerFont != null) OrdenerFont.Dispose(); OrdenerFont = s; } }
         private Font OrdenerFont { get { return p_OrdenerFont; } set { p_OrdenerFont = value; } }
         private Font p_OrdenerFont;
         public Timer Scroll_Effect;
@@ -96,25 +96,25 @@ namespace iMulator
             char Alpha;
             if (Alphabetic && Items.Count > 0)
             {
-                Alpha = ((Frame_Song)this.Items.Get(Start)).Title.ToUpper()[0];
+                Alpha = (this.Items.Get(Start).Title != "") ? ((Frame_Song)this.Items.Get(Start)).Title.ToUpper()[0] : (char)0;
                 Start -= Items.CountTo(Alpha) * OrdenerHeight / Items.Height;
-                if (End < Items.Count)
+                if (End < Items.Count && Items.Get(End - 1).Title != "")
                     End -= Items.CountTo(((Frame_Song)Items.Get(End - 1)).Title.ToUpper()[0]) * OrdenerHeight / Items.Height;
             }
             Start = (Start > Items.Count) ? Items.Count : Start;
             Start = (Start < 0) ? 0 : Start;
             End = (End > Items.Count) ? Items.Count : End;
             End = (End < 0) ? 0 : End;
-            if (ScrollPosition < 0) g.FillRectangle(new SolidBrush(this.Items.BackgroundColor), 0, 0, this.Width, -ScrollPosition);
+            if (ScrollPosition < 0) using (SolidBrush brush = new SolidBrush(this.Items.BackgroundColor)) g.FillRectangle(brush, 0, 0, this.Width, -ScrollPosition);
             int ContentHeight = this.ContentHeight() - ScrollPosition;
-            if (ContentHeight < this.Height) g.FillRectangle(new SolidBrush(this.Items.BackgroundColor), 0, ContentHeight, this.Width, this.Height - ContentHeight);
+            if (ContentHeight < this.Height) using (SolidBrush brush = new SolidBrush(this.Items.BackgroundColor)) g.FillRectangle(brush, 0, ContentHeight, this.Width, this.Height - ContentHeight);
             char cAlpha = (char)0;            
-            if (Start > 0) cAlpha = char.ToUpper(this.Items.Get(Start - 1).Title[0]);            
+            if (Start > 0 && this.Items.Get(Start - 1).Title != "") cAlpha = char.ToUpper(this.Items.Get(Start - 1).Title[0]);            
             for (int i = Start; i < End; i++)
             {
                 int y = i * Items.Height;
                 y -= ScrollPosition;
-                if (Alphabetic)
+                if (Alphabetic && this.Items.Get(i).Title != "")
                 {
                     y += this.Items.CountTo(char.ToUpper(this.Items.Get(i).Title[0])) * OrdenerHeight;
                     if (cAlpha < char.ToUpper(this.Items.Get(i).Title[0]))
@@ -147,11 +147,12 @@ namespace iMulator
                     red = (byte)(lightColor.R + difference.R * fraction);
                     green = (byte)(lightColor.G + difference.G * fraction);
                     blue = (byte)(lightColor.B + difference.B * fraction);
-                    g.DrawLine(new Pen(Color.FromArgb(red, green, blue), 1), 0, i, this.Width, i);
+                    using (Pen pen = new Pen(Color.FromArgb(red, green, blue), 1)) g.DrawLine(pen, 0, i, this.Width, i);
                 }
+                g.Dispose();
             }
             _graphics.DrawImage(Ordener, 0, _position);
-            _graphics.DrawString(_text, OrdenerFont, new SolidBrush(Color.White), 0, _position);
+            _graphics.DrawString(_text, OrdenerFont, Brushes.White, 0, _position);
         }
         protected override void OnPaint(PaintEventArgs e)
         {
@@ -228,6 +229,7 @@ namespace iMulator
                 this.ScrollPosition = -LocationY;
             else
             {
+                Scroll_Effect.Dispose();
                 Scroll_Effect = new Timer();
                 Scroll_Effect.Interval = Milliseconds / steps;
                 Scroll_Effect_Destination = LocationY;
@@ -239,6 +241,7 @@ namespace iMulator
 
         private void MoveContainter(float speed)
         {
+            Scroll_Effect.Dispose();
             Scroll_Effect = new Timer();
             Scroll_Effect.Tick += new EventHandler(MoveContainer_Tick);
             Scroll_Effect.Interval = 15;
@@ -292,6 +295,7 @@ namespace iMulator
         {
             this.Items.Width = this.Width;
             this.Items.Buffer.Clear();
+            if (Ordener != null) { Ordener.Dispose(); Ordener = null; }
             base.OnResize(e);
         }
     }

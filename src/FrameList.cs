@@ -124,6 +124,7 @@ namespace iMulator
         {
             Items.Clear();
             Buffer.Clear();
+            ClearLocationBuffer();
         }
 
         public void ClearLocationBuffer()
@@ -143,7 +144,7 @@ namespace iMulator
                 {
                     LocationBuffer[i] = Items.FindIndex(delegate(Frame F)
                     {
-                        return Char.ToUpper(((Frame_Song)F).Title[0]) == i;
+                        return F.Title != "" && Char.ToUpper(F.Title[0]) == i;
                     });
                 }
             }
@@ -178,7 +179,7 @@ namespace iMulator
         {
             return Items.FindIndex(delegate(Frame F)
             {
-                return Char.ToUpper(((Frame_Song)F).Title[0]) == C;
+                return F.Title != "" && Char.ToUpper(F.Title[0]) == C;
             });
         }
 
@@ -239,8 +240,9 @@ namespace iMulator
         {
             FileStream F;
             F = new FileStream(location, FileMode.Open, FileAccess.Read, FileShare.Read);
-            Bitmap Img = new Bitmap(F);
+            MemoryStream M = new MemoryStream(new BinaryReader(F).ReadBytes((int)F.Length));
             F.Dispose();
+            Bitmap Img = new Bitmap(M); // a bitmap reads its stream for as long as it lives
             return Img;
         }
     }

@@ -17,14 +17,15 @@ namespace iMulator
         {
             Bitmap bitmap = new Bitmap(Width, Height);
             Graphics graphics = Graphics.FromImage(bitmap);
-            graphics.FillRectangle(new SolidBrush(BackColor), 0, 0, Width, Height);
+            using (SolidBrush brush = new SolidBrush(BackColor)) graphics.FillRectangle(brush, 0, 0, Width, Height);
             Color color = (State == FrameState.Selected) ? Color.FromArgb(0, 128, 255) : Color.White;
             float y = (Height - graphics.MeasureString(Title, font).Height) / 2;
             float indexWidth = graphics.MeasureString("000", font).Width;
             float lengthWidth = graphics.MeasureString(Length, font).Width;
-            graphics.DrawString(Index.ToString(), font, new SolidBrush(Color.Gray), 0, y);
-            graphics.DrawString(Title, font, new SolidBrush(color), new RectangleF(indexWidth, y, Width - indexWidth - lengthWidth, Height - y));
-            graphics.DrawString(Length, font, new SolidBrush(Color.Gray), Width - lengthWidth, y);
+            graphics.DrawString(Index.ToString(), font, Brushes.Gray, 0, y);
+            using (SolidBrush brush = new SolidBrush(color)) graphics.DrawString(Title, font, brush, new RectangleF(indexWidth, y, Width - indexWidth - lengthWidth, Height - y));
+            graphics.DrawString(Length, font, Brushes.Gray, Width - lengthWidth, y);
+            graphics.Dispose();
             return bitmap;
         }
 

@@ -18,15 +18,16 @@ namespace iMulator
         {
             Bitmap bitmap = new Bitmap(Width, Height);
             Graphics graphics = Graphics.FromImage(bitmap);
-            graphics.FillRectangle(new SolidBrush(BackColor), 0, 0, Width, Height);
+            using (SolidBrush brush = new SolidBrush(BackColor)) graphics.FillRectangle(brush, 0, 0, Width, Height);
             int x = Padding;
             if (AlbumArt != null)
             {
                 graphics.DrawImage(AlbumArt, new Rectangle(Padding, Padding, Height - 2 * Padding, Height - 2 * Padding), new Rectangle(0, 0, AlbumArt.Width, AlbumArt.Height), GraphicsUnit.Pixel);
                 x = Height;
             }
-            graphics.DrawString(Title, font, new SolidBrush(Color.Black), x, 5);
-            graphics.DrawString(Subtitle, new Font(font.Name, font.Size - 1, FontStyle.Regular), new SolidBrush(Color.Gray), x, Height / 2);
+            graphics.DrawString(Title, font, Brushes.Black, x, 5);
+            using (Font subtitleFont = new Font(font.Name, font.Size - 1, FontStyle.Regular)) graphics.DrawString(Subtitle, subtitleFont, Brushes.Gray, x, Height / 2);
+            graphics.Dispose();
             return bitmap;
         }
 

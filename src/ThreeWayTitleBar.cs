@@ -150,15 +150,17 @@ namespace iMulator
         {
             FileStream F;
             F = new FileStream(location, FileMode.Open, FileAccess.Read, FileShare.Read);
-            Bitmap Img = new Bitmap(new MemoryStream(new BinaryReader(F).ReadBytes((int)F.Length))); // a bitmap reads its stream for as long as it lives
+            MemoryStream M = new MemoryStream(new BinaryReader(F).ReadBytes((int)F.Length));
             F.Dispose();
+            Bitmap Img = new Bitmap(M); // a bitmap reads its stream for as long as it lives
             return Img;
         }
 
         protected override void OnResize(EventArgs e)
         {
             Font font = new Font("Tahoma", 12.0F, FontStyle.Bold);
-            Graphics graphics = Graphics.FromImage(new Bitmap(1, 1));
+            Bitmap bitmap = new Bitmap(1, 1);
+            Graphics graphics = Graphics.FromImage(bitmap);
             SizeF size = graphics.MeasureString("WAJOOH!!", font);
             while (size.Height * 2.8f > Height)
             {
@@ -172,6 +174,8 @@ namespace iMulator
                 size = graphics.MeasureString("WAJOOH!!", font);
             }
             ButtonFont = font;
+            graphics.Dispose();
+            bitmap.Dispose();
             base.OnResize(e);
         }
 
@@ -216,16 +220,16 @@ namespace iMulator
                     textSize = graphics.MeasureString(ButtonLeftText, ButtonFont);
                     textSize.Height = (int)(Height * 0.5 - textSize.Height * 0.5);
                     textSize.Width = (int)(110d * scale * 0.5 - textSize.Width * 0.5);
-                    graphics.DrawImage(LoadImage(ButtonLeftImage), new Rectangle(0, 0, (int)(scale * 100f), Height), new Rectangle(0, 0, 100, 80), GraphicsUnit.Pixel);
-                    graphics.DrawString(ButtonLeftText, ButtonFont, new SolidBrush(Color.White), textSize.Width, textSize.Height);
+                    using (Bitmap image = LoadImage(ButtonLeftImage)) graphics.DrawImage(image, new Rectangle(0, 0, (int)(scale * 100f), Height), new Rectangle(0, 0, 100, 80), GraphicsUnit.Pixel);
+                    graphics.DrawString(ButtonLeftText, ButtonFont, Brushes.White, textSize.Width, textSize.Height);
                 }
                 if (ButtonRightVisible)
                 {
                     textSize = graphics.MeasureString(ButtonRightText, ButtonFont);
                     textSize.Height = (int)(Height * 0.5 - textSize.Height * 0.5);
                     textSize.Width = (int)(Width - 110d * scale * 0.5 - textSize.Width * 0.5);
-                    graphics.DrawImage(LoadImage(ButtonRightImage), new Rectangle(Width - (int)(scale * 100f), 0, (int)(scale * 100f), Height), new Rectangle(0, 0, 100, 80), GraphicsUnit.Pixel);
-                    graphics.DrawString(ButtonRightText, ButtonFont, new SolidBrush(Color.White), textSize.Width, textSize.Height);
+                    using (Bitmap image = LoadImage(ButtonRightImage)) graphics.DrawImage(image, new Rectangle(Width - (int)(scale * 100f), 0, (int)(scale * 100f), Height), new Rectangle(0, 0, 100, 80), GraphicsUnit.Pixel);
+                    graphics.DrawString(ButtonRightText, ButtonFont, Brushes.White, textSize.Width, textSize.Height);
                 }
 
                 Font smallFont = new Font("Tahoma", Font.Size - 1f, FontStyle.Regular);
@@ -235,9 +239,11 @@ namespace iMulator
                 SizeF artistSize = graphics.MeasureString(artist, smallFont);
                 SizeF titleSize = graphics.MeasureString(title, Font);
                 SizeF albumSize = graphics.MeasureString(album, smallFont);
-                graphics.DrawString(artist, smallFont, new SolidBrush(Color.Gray), new RectangleF((Width - artistSize.Width) / 2f, 0f, artistSize.Width, artistSize.Height));
-                graphics.DrawString(title, Font, new SolidBrush(Color.White), new RectangleF((Width - titleSize.Width) / 2f, (Height - titleSize.Height) / 2f, titleSize.Width, titleSize.Height));
-                graphics.DrawString(album, smallFont, new SolidBrush(Color.Gray), new RectangleF((Width - albumSize.Width) / 2f, Height - albumSize.Height, albumSize.Width, albumSize.Height));
+                graphics.DrawString(artist, smallFont, Brushes.Gray, new RectangleF((Width - artistSize.Width) / 2f, 0f, artistSize.Width, artistSize.Height));
+                graphics.DrawString(title, Font, Brushes.White, new RectangleF((Width - titleSize.Width) / 2f, (Height - titleSize.Height) / 2f, titleSize.Width, titleSize.Height));
+                graphics.DrawString(album, smallFont, Brushes.Gray, new RectangleF((Width - albumSize.Width) / 2f, Height - albumSize.Height, albumSize.Width, albumSize.Height));
+                smallFont.Dispose();
+                background.Dispose();
             }
         }
 
@@ -256,6 +262,8 @@ namespace iMulator
                 }
                 Str += "...";
             }
+            graphics.Dispose();
+            bitmap.Dispose();
             return Str;
         }
 

@@ -64,6 +64,7 @@ namespace iMulator
 
         private void VerticalSearchBar_Paint(object sender, PaintEventArgs e)
         {
+            this.graphics.Dispose();
             this.graphics = e.Graphics;
             this.AllignSearch();
             this.graphics = panel.CreateGraphics();
@@ -80,6 +81,7 @@ namespace iMulator
             {
                 f = new Font("Tahoma", i, FontStyle.Regular);
                 s = g.MeasureString("A", f);
+                f.Dispose();
                 if (s.Height <= (int)this.SearchLabelHeight)
                 {
                     this.FontHeight = i + 1;
@@ -90,8 +92,10 @@ namespace iMulator
             {
                 this.DrawCharacter(i, this.FontHeight);
             }
+            g.Dispose();
             Pen p = new Pen(Color.Black, 1);
             this.graphics.DrawLine(p, 0, 0, 0, this.Height);
+            p.Dispose();
         }
 
         private void UpdateBackground(Color color, int character)
@@ -102,6 +106,7 @@ namespace iMulator
             int width = this.Width;
             int height = (int)Math.Round(SearchLabelHeight);
             this.graphics.FillRectangle(b, x, y, width, height);
+            b.Dispose();
             DrawCharacter(character, FontHeight);
         }
 
@@ -113,6 +118,8 @@ namespace iMulator
             SizeF widthSize = this.graphics.MeasureString(Convert.ToChar(65 + i).ToString(), f);
             float middle = widthSize.Width / 2;
             this.graphics.DrawString(Convert.ToChar(65 + i).ToString(), f, s, (this.Width / 2) - middle, this.SearchLabelHeight * i);
+            s.Dispose();
+            f.Dispose();
         }
 
         private void VerticalSearchBar_MouseDown(object sender, MouseEventArgs e)
@@ -130,7 +137,7 @@ namespace iMulator
         {
             if (e.Button == MouseButtons.None) return;
             int selection = (int)(e.Y / this.SearchLabelHeight);
-            if (selection > 25) return;
+            if (selection < 0 || selection > 25) return;
             this.UpdateBackground(Color.Gray, selection);
             if (selection != this.PreviousCharacter && this.PreviousCharacter > -1) this.UpdateBackground(Color.White, this.PreviousCharacter);
             this.PreviousCharacter = selection;
@@ -140,7 +147,7 @@ namespace iMulator
 
         private void VerticalSearchBar_MouseUp(object sender, MouseEventArgs e)
         {
-            this.UpdateBackground(Color.White, this.PreviousCharacter);
+            if (this.PreviousCharacter > -1) this.UpdateBackground(Color.White, this.PreviousCharacter);
             this.PreviousCharacter = -1;
         }
 

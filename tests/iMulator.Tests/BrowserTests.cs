@@ -33,6 +33,15 @@ namespace iMulator.Tests
             {
                 Songs.Call(list, "OnPaint", new PaintEventArgs(g, list.ClientRectangle));
             }
+
+            list.Dock = DockStyle.None;
+            list.Width += 40; // the letter headers span the wider list
+            using (Bitmap bitmap = new Bitmap(list.Width, list.Height))
+            using (Graphics g = Graphics.FromImage(bitmap))
+            {
+                Songs.Call(list, "OnPaint", new PaintEventArgs(g, list.ClientRectangle));
+            }
+            Assert.Equal(list.Width, list.Ordener.Width);
         }
 
         [Fact]
@@ -157,6 +166,9 @@ namespace iMulator.Tests
             Songs.Call(bar, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 5, (int)(letter * ('M' - 'A') + 1), 0));
 
             Assert.Equal(list.Items.Height + list.OrdenerHeight, list.ScrollPosition); // under "B" and its entry
+
+            Songs.Call(bar, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, 5, -(int)(letter * 2), 0)); // dragged above the bar: no letter
+            Assert.Equal(list.Items.Height + list.OrdenerHeight, list.ScrollPosition);
         }
 
         [Fact]
@@ -178,9 +190,10 @@ namespace iMulator.Tests
         [Fact]
         public void FrameListFindsALettersFirstEntryAndCountsTheLettersBefore()
         {
-            FrameList items = new FrameList(70, 200);
-            Frame_Song[] frames = new Frame_Song[4];
-            string[] titles = { "apple", "Avocado", "cherry", "Melon" };
+            FrameContainer list = new FrameContainer(new System.ComponentModel.Container());
+            FrameList items = list.Items;
+            Frame_Song[] frames = new Frame_Song[5];
+            string[] titles = { "", "apple", "Avocado", "cherry", "Melon" }; // a tag's empty artist or genre is an empty title
             for (int i = 0; i < frames.Length; i++)
             {
                 frames[i] = new Frame_Song();
@@ -188,12 +201,22 @@ namespace iMulator.Tests
             }
             items.Add(frames);
 
-            Assert.Equal(0, items.Find('A'));
-            Assert.Equal(2, items.Find('C'));
+            Assert.Equal(1, items.Find('A'));
+            Assert.Equal(3, items.Find('C'));
             Assert.Equal(-1, items.Find('B'));
             Assert.Equal(0, items.CountTo('A'));
             Assert.Equal(2, items.CountTo('M'));
             Assert.Equal(3, items.CountTo('Z'));
+            list.Alphabetic = true;
+            items.Font = SystemFonts.DefaultFont;
+            using (Bitmap bitmap = new Bitmap(list.Width, list.Height))
+            using (Graphics g = Graphics.FromImage(bitmap))
+            {
+                Songs.Call(list, "OnPaint", new PaintEventArgs(g, list.ClientRectangle));
+            }
+
+            items.Clear();
+            Assert.Equal(0, items.CountTo('Z'));
         }
 
         [Fact]
