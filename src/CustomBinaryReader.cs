@@ -39,7 +39,7 @@ namespace iMulator
             }
             catch
             {
-                Position += (x - length);
+                Position += (length - x);
             }
             return value;
         }
@@ -62,7 +62,7 @@ namespace iMulator
             }
             catch
             {
-                Position += (x - length);
+                Position += (length - x);
             }
             return value;
         }

@@ -668,6 +668,8 @@ namespace iMulator
 
             Bitmap img       = LoadImage(Path.Combine(Library.ImageFolder, "All_Songs.jpg"));
             bg.DrawImage(img, new Rectangle(0, 0, baseImage.Width, baseImage.Height), new Rectangle(0, 0, img.Height, img.Height), GraphicsUnit.Pixel);
+            bg.Dispose();
+            img.Dispose();
 
             while (reader.Read())
             {
@@ -697,6 +699,8 @@ namespace iMulator
             Bitmap img              = LoadImage(Path.Combine(Library.ImageFolder, "Album.jpg"));
             Graphics bg             = Graphics.FromImage(baseImage);
             bg.DrawImage(img, new Rectangle(0, 0, baseImage.Width, baseImage.Height), new Rectangle(0, 0, img.Height, img.Height), GraphicsUnit.Pixel);
+            bg.Dispose();
+            img.Dispose();
 
             while (reader.Read())
             {
@@ -730,6 +734,8 @@ namespace iMulator
 
             Bitmap img                = LoadImage(Path.Combine(Library.ImageFolder, "Artist.jpg"));
             bg.DrawImage(img, new Rectangle(0, 0, baseImage.Width, baseImage.Height), new Rectangle(0, 0, img.Height, img.Height), GraphicsUnit.Pixel);
+            bg.Dispose();
+            img.Dispose();
             while (reader.Read())
             {
                 iMulator.Frame_Song fs = new Frame_Song();
@@ -935,8 +941,9 @@ namespace iMulator
         Bitmap LoadImage(string location)
         {
             FileStream fs = new FileStream(location, FileMode.Open, FileAccess.Read, FileShare.Read);
-            Bitmap bm = new Bitmap(new MemoryStream(new BinaryReader(fs).ReadBytes((int)fs.Length))); // a bitmap reads its stream for as long as it lives
+            MemoryStream ms = new MemoryStream(new BinaryReader(fs).ReadBytes((int)fs.Length));
             fs.Dispose();
+            Bitmap bm = new Bitmap(ms); // a bitmap reads its stream for as long as it lives
             return bm;
         }
 
@@ -955,6 +962,8 @@ namespace iMulator
                 }
                 Str = Str + "...";
             }
+            g.Dispose();
+            b.Dispose();
             return Str;
         }
 
@@ -974,9 +983,11 @@ namespace iMulator
 
             while (s.Height > FrameBrowser.FrameContainer.Items.Height / 2.3f)
             {
-                font = new Font("Tahoma", font.Size - 0.5f, FontStyle.Bold);
+                using (Font old = font) font = new Font("Tahoma", old.Size - 0.5f, FontStyle.Bold);
                 s = g.MeasureString("WAJOOOH!!", font);
             }
+            g.Dispose();
+            b.Dispose();
             FrameBrowser.FrameContainer.OrdenerHeight = (int)Math.Round((25f) * (FrameBrowser.FrameContainer.Items.Height / 70f));
             FrameBrowser.FrameContainer.Items.Font = font;
             

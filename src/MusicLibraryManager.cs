@@ -87,7 +87,7 @@ namespace iMulator
             string title = (Tag.FrameExists("TIT2")) ? Tag.FindFrame("TIT2").StringValue : "(No Title)";
             title = (title != "") ? title : "(No Title)";
             //Artist
-            string artist = (Tag.FrameExists("TPE1")) ? Tag.FindFrame("TPE1").StringValue : "(No Arist)";
+            string artist = (Tag.FrameExists("TPE1")) ? Tag.FindFrame("TPE1").StringValue : "(No Artist)";
             //Album
             string album = (Tag.FrameExists("TALB")) ? Tag.FindFrame("TALB").StringValue : "(No Album)";
             //Album Artist
@@ -414,7 +414,7 @@ namespace iMulator
             string title = (Tag.FrameExists("TIT2")) ? Tag.FindFrame("TIT2").StringValue : "(No Title)";
             title = (title != "") ? title : "(No Title)";
             //Artist
-            string artist = (Tag.FrameExists("TPE1")) ? Tag.FindFrame("TPE1").StringValue : "(No Arist)";
+            string artist = (Tag.FrameExists("TPE1")) ? Tag.FindFrame("TPE1").StringValue : "(No Artist)";
             //Album
             string album = (Tag.FrameExists("TALB")) ? Tag.FindFrame("TALB").StringValue : "(No Album)";
             //Album Artist

@@ -30,7 +30,7 @@ namespace iMulator
 
         public void SetValue(int Index, object Value)
         {
-            if (Index < this.Items.Count)
+            if (Index >= 0 && Index < this.Items.Count)
             {
                 this.Items[Index].Value = Value;
             }
@@ -47,7 +47,8 @@ namespace iMulator
         {
             GetValueMatch match = new GetValueMatch();
             match.identifier = identifier;
-            return this.Items.Find(match.Matches).Value;
+            Parameter parameter = this.Items.Find(match.Matches);
+            return (parameter != null) ? parameter.Value : null;
         }
 
         private sealed class SetValueMatch

@@ -143,6 +143,7 @@ namespace iMulator
             
             if (NewBitmap != AlbumArt)
             {
+                if (AlbumArt != null) AlbumArt.Dispose();
                 AlbumArt = NewBitmap;
 
                 NewBitmap = new Bitmap(alphaPictureBox1.Width, alphaPictureBox1.Height);
@@ -151,7 +152,9 @@ namespace iMulator
 
                 int height = alphaPictureBox1.Height - alphaPictureBox1.Width;
                 g.DrawImage(AlbumArt, new Rectangle(0, alphaPictureBox1.Width, alphaPictureBox1.Width, height), new Rectangle(0, AlbumArt.Height, AlbumArt.Width, -height), GraphicsUnit.Pixel);
+                g.Dispose();
 
+                if (alphaPictureBox1.Image != null) alphaPictureBox1.Image.Dispose();
                 alphaPictureBox1.Image = NewBitmap;
             }
             alphaPictureBox1.Refresh();
@@ -206,6 +209,7 @@ namespace iMulator
         }
         public void SyncPlayPauseButton()
         {
+            Image oldImage = AlphaButton_PlayPause.Image;
             if (Player.playState == WMPLib.WMPPlayState.wmppsPlaying)
             {
                 AlphaButton_PlayPause.Image = new Bitmap(Path.Combine(Library.ImageFolder, "Player_Pause.jpg"));
@@ -224,6 +228,7 @@ namespace iMulator
                     {
                         AlphaButton_PlayPause.Image = new Bitmap(Path.Combine(Library.ImageFolder, "Player_Pause.jpg"));
                     }
+            oldImage.Dispose();
             
             AlphaButton_PlayPause.Refresh();
         }
@@ -561,6 +566,7 @@ namespace iMulator
 
         private void PlayForm_Closed(object sender, EventArgs e)
         {
+            StateCheck.Dispose();
             Player.close();
             Player = null;
             GC.Collect();

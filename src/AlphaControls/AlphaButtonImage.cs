@@ -38,12 +38,14 @@ namespace AlphaControls
         {
             this.pushed = true;
             base.Invalidate();
+            base.OnMouseDown(e);
         }
 
         protected override void OnMouseUp(MouseEventArgs e)
         {
             this.pushed = false;
             base.Invalidate();
+            base.OnMouseUp(e);
         }
 
         protected override void OnPaint(PaintEventArgs e)

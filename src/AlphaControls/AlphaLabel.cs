@@ -35,7 +35,7 @@ namespace AlphaControls
 
             if (this.BackColor != Color.Transparent)
             {
-                g.FillRectangle(new SolidBrush(this.BackColor), 0, 0, this.Width, this.Height);
+                using (SolidBrush b = new SolidBrush(this.BackColor)) g.FillRectangle(b, 0, 0, this.Width, this.Height);
             }
             else
             {
@@ -95,7 +95,7 @@ namespace AlphaControls
                     break;
             }
 
-            g.DrawString(this.Text, this.Font, new SolidBrush(this.ForeColor), new RectangleF(x, y, size.Width, size.Height));
+            using (SolidBrush b = new SolidBrush(this.ForeColor)) g.DrawString(this.Text, this.Font, b, new RectangleF(x, y, size.Width, size.Height));
 
             if (this.Blend == AlphaBlendType.All)
             {

@@ -19,6 +19,7 @@ namespace AlphaControls
         }
         protected override void OnResize(EventArgs e)
         {
+            if (backdrop != null) backdrop.Dispose();
             backdrop = new System.Drawing.Bitmap(this.Width, this.Height);
             base.OnResize(e);
         }
@@ -39,7 +40,8 @@ namespace AlphaControls
             System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(backdrop);
             System.Drawing.Rectangle r = new System.Drawing.Rectangle(0, 0, this.ClientSize.Width, this.ClientSize.Height);
             g.GradientFill(r, this.BackColor, this.BackColor, GraphicsExtension.GradientFillDirection.Vertical);
-            g.DrawRectangle(new System.Drawing.Pen(this.BorderColor, this.BorderWidth), 0, 0, this.ClientSize.Width - this.BorderWidth, this.ClientSize.Height - this.BorderWidth);
+            using (System.Drawing.Pen p = new System.Drawing.Pen(this.BorderColor, this.BorderWidth))
+                g.DrawRectangle(p, 0, 0, this.ClientSize.Width - this.BorderWidth, this.ClientSize.Height - this.BorderWidth);
             if (!string.IsNullOrEmpty(this.Text))
             {
                 System.Drawing.SizeF s = g.MeasureString(this.Text, this.Font);
@@ -57,6 +59,7 @@ namespace AlphaControls
             {
                 throw new PlatformNotSupportedException("AlphaBlend is not a supported GDI feature on this device", e);
             }
+            g.Dispose();
 
             System.Drawing.Graphics gg = this.CreateGraphics();
             gg.DrawImage(this.backdrop, 0, 0);

@@ -23,6 +23,7 @@ namespace AlphaControls
 
         protected override void OnResize(EventArgs e)
         {
+            if (this.p_Background != null) this.p_Background.Dispose();
             this.p_Background = new Bitmap(base.Width, base.Height);
 
         }
@@ -34,7 +35,7 @@ namespace AlphaControls
             || this.SizeMode == AlphaSizeMode.Center
             || this.SizeMode == AlphaSizeMode.Fit2Win)
             {
-                graphics.FillRectangle(new SolidBrush(base.BackColor), 0, 0, base.Width, base.Height);
+                using (SolidBrush brush = new SolidBrush(base.BackColor)) graphics.FillRectangle(brush, 0, 0, base.Width, base.Height);
             }
             Rectangle rect;
             float heightScale, widthScale, scale;
@@ -81,6 +82,7 @@ namespace AlphaControls
                     new Rectangle(0, 0, Image.Width, Image.Height), 
                     GraphicsUnit.Pixel);
             }
+            graphics.Dispose();
             e.Graphics.DrawImage(this.p_Background, 0, 0);
             foreach (Control control in base.Controls)
             {

@@ -55,7 +55,7 @@ namespace AlphaControls
 
             if (this.BackColor != Color.Transparent)
             {
-                g.FillRectangle(new SolidBrush(this.BackColor), 0, 0, this.Width, this.Height);
+                using (SolidBrush brush = new SolidBrush(this.BackColor)) g.FillRectangle(brush, 0, 0, this.Width, this.Height);
             }
             else if (background != null)
             {
@@ -69,8 +69,8 @@ namespace AlphaControls
 
             int thumbWidth = ThumbWidth();
             int x = (Maximum > Minimum) ? (int)((long)(Position - Minimum) * (Width - thumbWidth) / (Maximum - Minimum)) : 0;
-            g.FillRectangle(new SolidBrush(Color.Gray), thumbWidth / 2, Height / 2 - 2, Width - thumbWidth, 4);
-            g.FillRectangle(new SolidBrush(Color.White), thumbWidth / 2, Height / 2 - 2, x, 4);
+            g.FillRectangle(Brushes.Gray, thumbWidth / 2, Height / 2 - 2, Width - thumbWidth, 4);
+            g.FillRectangle(Brushes.White, thumbWidth / 2, Height / 2 - 2, x, 4);
             if (p_Thumb != null)
             {
                 g.DrawImage(p_Thumb, new Rectangle(x, Height / 10, thumbWidth, Height - Height / 5), new Rectangle(0, 0, p_Thumb.Width, p_Thumb.Height), GraphicsUnit.Pixel);

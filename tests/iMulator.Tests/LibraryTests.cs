@@ -146,6 +146,24 @@ namespace iMulator.Tests
         }
 
         [Fact]
+        public void SongsWithoutAnArtistShareOneArtistAddedAloneOrInABatch()
+        {
+            string dir = Songs.NewFolder();
+            string[] files = { Path.Combine(dir, "one.mp3"), Path.Combine(dir, "two.mp3") };
+            foreach (string file in files)
+                Songs.Write(file, 3, new Dictionary<string, string> { { "TIT2", Path.GetFileNameWithoutExtension(file) } }, null, 0.1);
+            MusicLibraryManager library = NewLibrary();
+
+            library.AddIDv3Tag(new IDv3Tag(files[0]));
+            library.AddIDv3Tag(new[] { new IDv3Tag(files[1]) });
+
+            library.Command.CommandText = "SELECT artist FROM ARTIST";
+            Assert.Equal("(No Artist)", library.Command.ExecuteScalar());
+            library.Command.CommandText = "SELECT COUNT(*) FROM ARTIST";
+            Assert.Equal(1L, Convert.ToInt64(library.Command.ExecuteScalar()));
+        }
+
+        [Fact]
         public void FrameSizesFollowTheTagVersion()
         {
             string dir = Songs.NewFolder();
@@ -179,6 +197,14 @@ namespace iMulator.Tests
                 Assert.Equal("mood = calm", frame.StringValue);
                 Assert.Equal(data.Length, reader.Position);
             }
+
+            // a file that ends inside the frame: what is there is read and the reader stands at the frame end
+            IDv3FrameHeader cut = new IDv3FrameHeader();
+            cut.FrameIdentifier = "TIT2";
+            cut.FrameSize = 20;
+            CustomBinaryReader shortReader = new CustomBinaryReader(new MemoryStream(Songs.Concat(new byte[] { 0 }, System.Text.Encoding.ASCII.GetBytes("Title"))));
+            Assert.Equal("Title", ((IDv3Frame)Activator.CreateInstance(typeof(IDv3Frame).Assembly.GetType("iMulator.IDv3TextFrame"), cut, shortReader)).StringValue);
+            Assert.Equal(20, shortReader.Position);
         }
 
         [Fact]

@@ -152,6 +152,11 @@ namespace iMulator.Tests
             Assert.Equal(WMPPlayState.wmppsPlaying, Media.playState);
             Color pause = Pixel(Image("AlphaButton_PlayPause"));
             Assert.True(play.G > pause.G + 40, play + " " + pause); // Player_Play.jpg is the green one
+
+            bool pressed = false;
+            Control("AlphaButton_PlayPause").MouseDown += delegate { pressed = true; };
+            Songs.Call(Control("AlphaButton_PlayPause"), "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+            Assert.True(pressed);
         }
 
         [Fact]
@@ -192,6 +197,9 @@ namespace iMulator.Tests
             Pump(() => Player.CurrentPlaying == 0, 3000);
             Assert.Equal(0, Player.CurrentPlaying);
             Assert.Equal("Blue River", Player.TitleBar.Title);
+
+            Player.Close(); // closing the player ends its checks
+            Assert.False(((Timer)Songs.Field(Player, "StateCheck")).Enabled);
         }
 
         [Fact]
