@@ -15,6 +15,16 @@ namespace iMulator.Tests
             Songs.Call(list, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 10, ys[ys.Length - 1], 0));
         }
 
+        /// <summary>Paints the list as its window would, on a bitmap</summary>
+        static void Paint(FrameContainer list)
+        {
+            using (Bitmap bitmap = new Bitmap(list.Width, list.Height))
+            using (Graphics g = Graphics.FromImage(bitmap))
+            {
+                Songs.Call(list, "OnPaint", new PaintEventArgs(g, list.ClientRectangle));
+            }
+        }
+
         [Fact]
         public void AllSongsListsEverySongAlphabetically()
         {
@@ -28,19 +38,11 @@ namespace iMulator.Tests
             Assert.Equal("All Songs", Browser.TitleBar.Text);
             Assert.True(Browser.FrameContainer.Alphabetic);
             FrameContainer list = Browser.FrameContainer;
-            using (Bitmap bitmap = new Bitmap(list.Width, list.Height))
-            using (Graphics g = Graphics.FromImage(bitmap))
-            {
-                Songs.Call(list, "OnPaint", new PaintEventArgs(g, list.ClientRectangle));
-            }
+            Paint(list);
 
             list.Dock = DockStyle.None;
             list.Width += 40; // the letter headers span the wider list
-            using (Bitmap bitmap = new Bitmap(list.Width, list.Height))
-            using (Graphics g = Graphics.FromImage(bitmap))
-            {
-                Songs.Call(list, "OnPaint", new PaintEventArgs(g, list.ClientRectangle));
-            }
+            Paint(list);
             Assert.Equal(list.Width, list.Ordener.Width);
         }
 
@@ -209,11 +211,7 @@ namespace iMulator.Tests
             Assert.Equal(3, items.CountTo('Z'));
             list.Alphabetic = true;
             items.Font = SystemFonts.DefaultFont;
-            using (Bitmap bitmap = new Bitmap(list.Width, list.Height))
-            using (Graphics g = Graphics.FromImage(bitmap))
-            {
-                Songs.Call(list, "OnPaint", new PaintEventArgs(g, list.ClientRectangle));
-            }
+            Paint(list);
 
             items.Clear();
             Assert.Equal(0, items.CountTo('Z'));
